@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class LockedLevelToast : MonoBehaviour
+{
+	public GameObject Holder;
+	public Text text;
+	public Text textLevel;
+	public void Awake()
+	{
+		this.Holder.SetActive(false);
+	}
+	public void Show(LockedLevelInfo info)
+	{
+		// Input is turned off before the lock check, and Hide turns it back on.
+		InputManager.SetEnabledAllInput(false, false);
+		// Re-runs the check first, so a feature unlocked meanwhile shows no toast.
+		info.Start();
+		if (info.gameObject.activeSelf)
+		{
+			int num = LevelUnlocksManager.IsUnlockedLevel(info.feature);
+			this.Holder.SetActive(true);
+			this.text.text = "Reach level " + num + " to unlock!";
+			this.textLevel.text = string.Empty + GameStat.Levels;
+		}
+		SoundManager.Play(SoundManager.Instance.ClipClickUp);
+	}
+	public void Hide()
+	{
+		InputManager.SetEnabledAllInput(true, true);
+		this.Holder.SetActive(false);
+		SoundManager.Play(SoundManager.Instance.ClipClickUp);
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Only step 0 has a setup. Every later step adds nothing.
+/// </summary>
+public class Tutorial4a2 : TutorialBase {
+
+    public override void Progress()
+    {
+        if(TutorialProgress == 0){
+            TutorialMisc.ShowCoverEverything();
+        }
+
+    }
+}
