@@ -244,6 +244,7 @@ public class ChallengeMenu : MonoBehaviour
 
             Root.gameObject.SetActive(true);
             IconCompleteNotification.SetActive(false);
+            TutorialWalkthrough.OpenQuestMenu = true;
         }
         if (type.Equals("Close"))
         {

@@ -207,6 +207,7 @@ public class CoinShop : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        SmartIAP.Instance().OnPurchaseSuccess = OnPurchase;
         Hide();
     }
 }
