@@ -94,5 +94,6 @@ public class ADS : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+		HeyZapHelper.Init();
 	}
 }

@@ -96,9 +96,23 @@ namespace UnityEngine
 			foreach(Behaviour b in LiveBehaviours()) Call(b, "OnApplicationQuit", null);
 		}
 
-		/// <summary>Drops every object and coroutine, as a fresh start of the player would.</summary>
+		internal static void Unload()
+		{
+			foreach(GameObject go in objects.ToList())
+			{
+				if(!go.keepOnLoad && !go.destroyed && go.transform.parent == null) Destroy(go);
+			}
+			coroutines.RemoveAll(c => c.owner == null || c.owner.destroyed);
+		}
+
+		/// <summary>Destroys every object and drops every coroutine, as a fresh start of the player would.</summary>
 		public static void Reset()
 		{
+			foreach(GameObject go in objects.ToList())
+			{
+				go.destroyed = true;
+				foreach(Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			coroutines.Clear();
 			Exceptions.Clear();

@@ -169,7 +169,7 @@ namespace UnityEngine
 
 	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
 
-	/// <summary>The on-screen keyboard; the host types into the open one and confirms or cancels it.</summary>
+	/// <summary>The on-screen keyboard; the host types into the open one, then confirms or cancels it.</summary>
 	public class TouchScreenKeyboard
 	{
 		public string text;
@@ -184,11 +184,18 @@ namespace UnityEngine
 			return Current = new TouchScreenKeyboard { text = text };
 		}
 
-		/// <summary>Host entry: types text into the open keyboard, then confirms or cancels it.</summary>
-		public static bool Type(string typed, bool confirm)
+		/// <summary>Host entry: puts typed text into the open keyboard, which stays open.</summary>
+		public static bool Type(string typed)
 		{
 			if(Current == null) return false;
 			Current.text = typed;
+			return true;
+		}
+
+		/// <summary>Host entry: closes the open keyboard, confirmed (done) or cancelled.</summary>
+		public static bool Close(bool confirm)
+		{
+			if(Current == null) return false;
 			Current.active = false;
 			Current.done = confirm;
 			Current = null;

@@ -195,6 +195,11 @@ namespace UnityEngine
 			return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return components.Where(c => !c.destroyed).OfType<T>().ToArray();
+		}
+
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null);

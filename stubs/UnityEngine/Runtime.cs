@@ -103,8 +103,10 @@ namespace UnityEngine
 			get { return Path.Combine(Environment.CurrentDirectory, "Data"); }
 		}
 
+		/// <summary>Unloads the scene (all but the objects kept with DontDestroyOnLoad); the host builds the new one.</summary>
 		public static void LoadLevel(string name)
 		{
+			Host.Unload();
 			loadedLevelName = name;
 		}
 	}
