@@ -31,6 +31,8 @@ namespace Example
 				mode = challengeModes[ChallengeMenu.ChallengeModeIndex];
 			}
 			MainMenu.SelectedMode = mode;
+			// Leaving a game for the menu clears its deck, power-up selection and undo history.
+			GameManager.Clear();
 			Application.LoadLevel(GameManager.GAME_NAME);
 			RegisterAssets();
 			GameObject root = Build();
@@ -86,33 +88,37 @@ namespace Example
 			foreach(string type in System.Enum.GetNames(typeof(POWER_UP_TYPE)))
 				Resources.Register("Textures/powerup_" + type, new Sprite(type));
 
-			GameObject fishEye = new GameObject("FishEyeImage");
+			// Prefabs are made under an inactive holder, so none of their scripts wakes.
+			prefabs = new GameObject("Prefabs");
+			prefabs.SetActive(false);
+
+			GameObject fishEye = Prefab("FishEyeImage");
 			fishEye.AddComponent<RectTransform>();
 			Child(fishEye, "Icon").AddComponent<Image>();
 			Resources.Register("Prefabs/FishEyeImage", fishEye);
 
 			foreach(string color in new[] { "Blue", "Green", "Yellow" })
 			{
-				GameObject firework = new GameObject("FireWork" + color);
+				GameObject firework = Prefab("FireWork" + color);
 				firework.AddComponent<SpriteRenderer>();
 				firework.AddComponent<Animator>().clipLength = 1.5f;
 				Resources.Register("Prefabs/FireWork" + color, firework);
 			}
 
-			GameObject coin = new GameObject("Coin");
+			GameObject coin = Prefab("Coin");
 			coin.AddComponent<SpriteRenderer>();
 			Resources.Register("Prefabs/Coin", coin);
 
-			GameObject cloud = new GameObject("Cloud");
+			GameObject cloud = Prefab("Cloud");
 			cloud.AddComponent<SpriteRenderer>();
 			Resources.Register("Prefabs/Cloud", cloud);
 
-			GameObject piece = new GameObject("ConfettiPiece");
+			GameObject piece = Prefab("ConfettiPiece");
 			piece.AddComponent<RectTransform>();
 			piece.AddComponent<Image>();
 			Resources.Register("Prefabs/ConfettiPiece", piece);
 
-			GameObject sound = new GameObject("SoundManager");
+			GameObject sound = Prefab("SoundManager");
 			SoundManager soundManager = sound.AddComponent<SoundManager>();
 			soundManager.BGMSource1 = Child(sound, "BGM1").AddComponent<AudioSource>();
 			soundManager.BGMSource2 = Child(sound, "BGM2").AddComponent<AudioSource>();
@@ -123,6 +129,13 @@ namespace Example
 			float[] prices = { 0.99f, 4.99f, 9.99f, 19.99f, 49.99f };
 			for(int i = 0; i < skus.Length; i++)
 				SmartIAP.Instance().AddItem(skus[i], prices[i]);
+		}
+
+		static GameObject prefabs;
+
+		static GameObject Prefab(string name)
+		{
+			return Child(prefabs, name);
 		}
 
 		static GameObject Child(GameObject parent, string name, bool active = true)
