@@ -236,6 +236,9 @@ namespace Example
 				if(w.RequiredUndo) sb.Append(", press undo");
 				if(w.RequestPowerUpSlot != null) sb.Append(", press " + w.RequestPowerUpSlot.name);
 				if(w.ProgressAtTurn > 0) sb.Append(", play to turn " + w.ProgressAtTurn);
+				bool waiting = w.RequiredSpot != null || w.RequiredParking || w.RequiredUndo || w.RequestPowerUpSlot != null || w.ProgressAtTurn > 0;
+				if(!waiting && !w.IsCompleted() && !InputManager.enableBoard)
+					sb.Append(" (next: send TutorialWalkthrough OnButtonPressedNext)");
 				sb.AppendLine();
 			}
 

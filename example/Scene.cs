@@ -36,7 +36,12 @@ namespace Example
 			Application.LoadLevel(GameManager.GAME_NAME);
 			RegisterAssets();
 			GameObject root = Build();
+			// The listener is kept across scenes, which Unity allows for objects at the top only.
+			GameObject listener = new GameObject("NativeNotificationListener");
+			listener.SetActive(false);
+			listener.AddComponent<NativeNotificationListener>();
 			root.SetActive(true);
+			listener.SetActive(true);
 			return root;
 		}
 
@@ -174,14 +179,12 @@ namespace Example
 			Make<SoundLoader>(root, "SoundLoader").prefab = (GameObject)Resources.Load("Prefabs/SoundManager");
 			Make<MixPanelHelper>(root, "MixPanelHelper");
 			Make<PushNotificationHelper>(root, "PushNotificationHelper");
-			Make<NativeNotificationListener>(root, "NativeNotificationListener");
 			Make<MatchCitySettings>(root, "MatchCitySettings").MaxTileHistory = 10;
 			Make<ScreenHider>(root, "ScreenHider");
 			Make<QuestManager>(root, "QuestManager");
 			Make<ADS>(root, "ADS");
 			Make<PowerUpRewardManager>(root, "PowerUpRewardManager");
 			Make<TextPopupManager>(root, "TextPopupManager");
-			Make<CrossLeaderboard>(root, "CrossLeaderboard");
 
 			ChangeAnimation change = Make<ChangeAnimation>(root, "ChangeAnimation");
 			change.gameObject.AddComponent<RectTransform>();
@@ -449,7 +452,8 @@ namespace Example
 			confetti.CubeSprites = new[] { new Sprite("cube0"), new Sprite("cube1") };
 			confetti.StraightSprites = new[] { new Sprite("strip0") };
 
-			Confetti piece = Make<Confetti>(root, "Confetti");
+			// A confetti piece waits inactive until it is set off.
+			Confetti piece = Make<Confetti>(root, "Confetti", false);
 			piece.transform.position = new Vector3(3, 4, 0);
 
 			Make<BlurControl>(root, "BlurControl").gameObject.AddComponent<SpriteRenderer>();

@@ -284,6 +284,26 @@ public static class GameLogic
 
 		DeckSlot normal = DeckSlot.DeckSlotNormal;
 		PowerUpSlot power = PowerUpSlot.CurrentSelection;
+		if(power != null && !CanUse(power.Type, slot))
+		{
+			PopUps.ShowPowerupWarningPopup(slot.transform.position);
+			yield break;
+		}
+		if(power == null && (!slot.IsEmpty() || slot.IsArcadeCover()))
+		{
+			PopUps.ShowMoveableWarningPopup(slot.transform.position);
+			yield break;
+		}
+		if(power == null && normal.TileType == TILE_TYPE.none)
+		{
+			yield break;
+		}
+
+		// The turn's snapshot takes the cards and the selection as they are now, so undo of this
+		// move brings back exactly these, whoever recorded the snapshot.
+		GameStateManager.OverrideCurrent();
+		inAnimation = true;
+
 		bool merge = true;
 		bool placedLandmark = false;
 		// What undo of this move must do with the cards (see GameStateManager.UndoState).
@@ -292,13 +312,6 @@ public static class GameLogic
 
 		if(power != null)
 		{
-			if(!CanUse(power.Type, slot))
-			{
-				PopUps.ShowPowerupWarningPopup(slot.transform.position);
-				yield break;
-			}
-			inAnimation = true;
-
 			if(power.Type == POWER_UP_TYPE.POWER_UP_STAR)
 			{
 				TILE_TYPE type;
@@ -332,17 +345,6 @@ public static class GameLogic
 		}
 		else
 		{
-			if(!slot.IsEmpty() || slot.IsArcadeCover())
-			{
-				PopUps.ShowMoveableWarningPopup(slot.transform.position);
-				yield break;
-			}
-			if(normal.TileType == TILE_TYPE.none)
-			{
-				yield break;
-			}
-			inAnimation = true;
-
 			slot.TileType = normal.TileType;
 			slot.TileLevel = normal.TileLevel;
 			normal.TileType = TILE_TYPE.none;
@@ -364,6 +366,10 @@ public static class GameLogic
 		}
 		GameStat.ActiveGame = true;
 		slot.UpdateRendering();
+
+		// The tile lands in the next frame; a lesson moves on after that, not in the frame of the
+		// tap (Tutorial4b1 step 5 waits for a fresh press).
+		yield return null;
 
 		List<int> merges = new List<int>();
 		int startLevel = slot.TileLevel;
@@ -474,14 +480,16 @@ public static class GameLogic
 		MixPanelHelper.TrackGameComplete();
 		CrossLeaderboard.ReportScore();
 
+		// Saved before each event: analytics reads the level back from PlayerPrefs.
 		GameStat.Exp += GameStat.Scores / 10;
+		GameStat.SaveLevel();
 		while(GameStat.Exp >= GameStat.CalculateRequireExpForLevel(GameStat.Levels + 1))
 		{
 			GameStat.Exp -= GameStat.CalculateRequireExpForLevel(GameStat.Levels + 1);
 			GameStat.Levels++;
+			GameStat.SaveLevel();
 			MixPanelHelper.TrackLevelUp();
 		}
-		GameStat.SaveLevel();
 
 		GameOverMenu.Instance.Show();
 		if(!MatchCitySettings.IsTutorial)

@@ -172,6 +172,9 @@ public class PowerUpSlot : MonoBehaviour
 
 	void Shuffle(List<BoardSlot> buildings)
 	{
+		// The turn's snapshot takes the cards and the selection as they are before the shuffle.
+		GameStateManager.OverrideCurrent();
+
 		List<TILE_TYPE> types = new List<TILE_TYPE>();
 		List<int> levels = new List<int>();
 		foreach(BoardSlot slot in buildings)

@@ -374,6 +374,9 @@ namespace UnityEngine
 				return;
 			}
 			co.done = true;
+			// A coroutine waiting on this one goes on at once, as in Unity.
+			foreach(Coroutine waiting in coroutines.Where(c => c.waitingOn == co && !c.done).ToList())
+				Step(waiting);
 		}
 
 		// ---- Instantiate ----
