@@ -244,7 +244,9 @@ public static class GameLogic
 
 	/// <summary>
 	/// A landmark bought in the store and not placed yet comes onto the normal card; the card it
-	/// covers goes back in front of the deck. Not during a move: the move calls it when done.
+	/// covers goes back in front of the deck. Undo cannot go back past its arrival (the cards
+	/// before it are gone from the deck's order), only the landmark's own placement can be undone.
+	/// Not during a move: the move calls it when done.
 	/// </summary>
 	public static void CheckLandmark()
 	{
@@ -257,7 +259,9 @@ public static class GameLogic
 		normal.TileType = TILE_TYPE.landmark;
 		normal.TileLevel = NewCityStore.PendingLandmark;
 		normal.UpdateRenderer();
-		// The card on hand is part of this turn's snapshot, so undo brings the landmark back too.
+		// The card on hand is part of this turn's snapshot, so undo of its placement brings the
+		// landmark back too.
+		GameStateManager.ClearPreviousStates_PlacingLandmark();
 		GameStateManager.OverrideCurrent();
 	}
 	#endregion
@@ -299,8 +303,10 @@ public static class GameLogic
 			yield break;
 		}
 
-		// The turn's snapshot takes the cards and the selection as they are now, so undo of this
-		// move brings back exactly these, whoever recorded the snapshot.
+		// A power-up is spent by its use, so the selection ends here. The turn's snapshot then
+		// takes the cards as they are now and no selection: undo of this move brings back exactly
+		// these, whoever recorded the snapshot.
+		PowerUpSlot.CurrentSelection = null;
 		GameStateManager.OverrideCurrent();
 		inAnimation = true;
 
@@ -340,7 +346,6 @@ public static class GameLogic
 
 			power.RemainingPowerUps--;
 			power.UsedCounter++;
-			PowerUpSlot.CurrentSelection = null;
 			power.ForceDeckRendererChange();
 		}
 		else
@@ -364,7 +369,6 @@ public static class GameLogic
 				GameStateManager.ClearPreviousStates_PlacingLandmark();
 			}
 		}
-		GameStat.ActiveGame = true;
 		slot.UpdateRendering();
 
 		// The tile lands in the next frame; a lesson moves on after that, not in the frame of the
@@ -439,8 +443,8 @@ public static class GameLogic
 	}
 
 	/// <summary>
-	/// Star: an empty slot where it makes a match. Crane: a building tile. Bulldozer: anything
-	/// standing on the slot.
+	/// Star: an empty slot where it makes a match. Crane: a building tile, while the card on hand
+	/// is not a landmark (that must be placed first). Bulldozer: anything standing on the slot.
 	/// </summary>
 	static bool CanUse(POWER_UP_TYPE type, BoardSlot slot)
 	{
@@ -452,7 +456,7 @@ public static class GameLogic
 		}
 		if(type == POWER_UP_TYPE.POWER_UP_CRANE)
 		{
-			return BoardSlot.IsBuilding(slot.TileType);
+			return BoardSlot.IsBuilding(slot.TileType) && DeckSlot.DeckSlotNormal.TileType != TILE_TYPE.landmark;
 		}
 		if(type == POWER_UP_TYPE.POWER_UP_BULLDOZER)
 		{

@@ -172,7 +172,9 @@ public class PowerUpSlot : MonoBehaviour
 
 	void Shuffle(List<BoardSlot> buildings)
 	{
-		// The turn's snapshot takes the cards and the selection as they are before the shuffle.
+		// The shuffle ends any selection; the turn's snapshot takes the cards as they are before
+		// it and no selection.
+		CurrentSelection = null;
 		GameStateManager.OverrideCurrent();
 
 		List<TILE_TYPE> types = new List<TILE_TYPE>();
@@ -202,7 +204,6 @@ public class PowerUpSlot : MonoBehaviour
 
 		RemainingPowerUps--;
 		UsedCounter++;
-		CurrentSelection = null;
 		ForceDeckRendererChange();
 		SoundManager.Play(SoundManager.Instance.ClipShuffle);
 

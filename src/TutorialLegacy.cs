@@ -30,22 +30,22 @@ public class TutorialLegacy : TutorialBase {
 
         // Uses the match-3 cover, unlike the full cover at (1,1).
         if(TutorialProgress == 3){
-            RequiredSpot = new Point(0, 1);
+            RequiredSpot = new Point(1, 0);
             TutorialMisc.ShowCoverMatch3(Board.Instance.GetBoardSlot(RequiredSpot).gameObject);
             InputManager.enableBoard = true;
             SoundManager.Play(SoundManager.Instance.ClipClickAppear);
         }
 
-        // Re-covers (0,1) without setting a new spot. RequiredSpot is still (0,1) from step 3.
+        // Re-covers (1,0) without setting a new spot, so the step waits for its panel.
         if(TutorialProgress == 4){
-            TutorialMisc.ShowCoverFull(Board.Instance.GetBoardSlot(new Point(0, 1)).gameObject);
+            TutorialMisc.ShowCoverFull(Board.Instance.GetBoardSlot(new Point(1, 0)).gameObject);
 
 
         }
 
         if(TutorialProgress == 5){
             // Uses the match-5 cover.
-            RequiredSpot = new Point(1, 4);
+            RequiredSpot = new Point(4, 1);
             TutorialMisc.ShowCoverMatch5(Board.Instance.GetBoardSlot(RequiredSpot).gameObject);
             InputManager.enableBoard = true;
             
@@ -53,11 +53,11 @@ public class TutorialLegacy : TutorialBase {
         }
 
         if(TutorialProgress == 6){
-            TutorialMisc.ShowCoverFull(Board.Instance.GetBoardSlot(new Point(1, 4)).gameObject);
+            TutorialMisc.ShowCoverFull(Board.Instance.GetBoardSlot(new Point(4, 1)).gameObject);
         }
 
         if(TutorialProgress == 7){
-            RequiredSpot = new Point(1, 0);
+            RequiredSpot = new Point(0, 1);
             TutorialMisc.ShowCoverFull(Board.Instance.GetBoardSlot(RequiredSpot).gameObject);
             InputManager.enableBoard = true;
             
@@ -112,7 +112,7 @@ public class TutorialLegacy : TutorialBase {
         }
 
         if(TutorialProgress == 13){
-            RequiredSpot = new Point(4, 2);
+            RequiredSpot = new Point(2, 4);
             TutorialMisc.ShowCoverFull(Board.Instance.GetBoardSlot(RequiredSpot).gameObject);
             InputManager.enableBoard = true;
             // As in step 10, the cover is placed before the slot is killed.
