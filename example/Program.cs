@@ -187,6 +187,9 @@ namespace Example
 			if(board == null || Board.boardInfo == null)
 				return "(no game)\n";
 
+			GameObject city = GameObject.Find("CityName/Text");
+			if(city != null)
+				sb.Append(city.GetComponent<Text>().text + ": ");
 			sb.Append("Mode " + MainMenu.SelectedMode + (MainMenu.IsChallenge ? " (daily challenge)" : ""));
 			sb.Append("  Score " + GameStat.Scores + "  Turns " + GameStat.Turns + "  Coins " + GameStat.Money);
 			sb.Append("  Level " + GameStat.Levels + " (exp " + GameStat.Exp + "/" + GameStat.CalculateRequireExpForLevel(GameStat.Levels + 1) + ")");
@@ -214,7 +217,7 @@ namespace Example
 			}
 
 			sb.Append("Card " + (DeckSlot.DeckSlotNormal.gameObject.activeSelf ? Card(DeckSlot.DeckSlotNormal) : "(hidden)"));
-			sb.Append("  Next " + Card(DeckSlot.DeckSlotNext));
+			sb.Append("  Next " + Tile(DeckSlot.DeckSlotNext.TileType, DeckSlot.DeckSlotNext.TileLevel));
 			sb.Append("  Parking " + (DeckSlot.DeckSlotParking.gameObject.activeSelf ? Card(DeckSlot.DeckSlotParking) : "(not unlocked)"));
 			sb.AppendLine("  Extra " + Card(DeckSlot.DeckSlotParkingExtra));
 
@@ -249,6 +252,8 @@ namespace Example
 				string shown = Describe(go, path);
 				if(shown != null) open.Add(shown);
 			}
+			if(TouchScreenKeyboard.Current != null)
+				open.Add("keyboard [" + TouchScreenKeyboard.Current.text + "] (key Return confirms, key Escape cancels)");
 			if(open.Count > 0)
 				sb.AppendLine("Open: " + string.Join(", ", open));
 			return sb.ToString();

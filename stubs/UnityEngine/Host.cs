@@ -429,7 +429,7 @@ namespace UnityEngine
 			{
 				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if(f.IsNotSerialized || f.IsInitOnly) continue;
+					if(f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
 					if(!f.IsPublic && t.Assembly != engine) continue;
 					object value = f.GetValue(from);
 					if(value is Object o) { f.SetValue(to, map.TryGetValue(o, out Object m) ? m : o); continue; }
