@@ -74,12 +74,7 @@ public class ADS : MonoBehaviour
 	/// </summary>
 	void DestroySomeTiles()
 	{
-		List<BoardSlot> buildings = new List<BoardSlot>();
-		foreach(BoardSlot slot in Board.boardInfo.boardSlots)
-		{
-			if(slot.TileType == TILE_TYPE.com || slot.TileType == TILE_TYPE.res || slot.TileType == TILE_TYPE.ind)
-				buildings.Add(slot);
-		}
+		List<BoardSlot> buildings = PowerUpSlot.GetBuildingSlots();
 		buildings.Sort((a, b) => a.TileLevel.CompareTo(b.TileLevel));
 
 		int count = Mathf.Max(1, buildings.Count / 3);

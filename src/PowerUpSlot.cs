@@ -149,10 +149,9 @@ public class PowerUpSlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mixes the building tiles among the slots that hold them; empty slots, mountains and
-	/// landmarks stay where they are.
+	/// The slots that hold a building tile (com, res or ind), column by column.
 	/// </summary>
-	static List<BoardSlot> GetBuildingSlots()
+	public static List<BoardSlot> GetBuildingSlots()
 	{
 		List<BoardSlot> buildings = new List<BoardSlot>();
 		Board board = Board.Instance;
@@ -170,6 +169,10 @@ public class PowerUpSlot : MonoBehaviour
 		return buildings;
 	}
 
+	/// <summary>
+	/// Mixes the building tiles among the slots that hold them; empty slots, mountains and
+	/// landmarks stay where they are.
+	/// </summary>
 	void Shuffle(List<BoardSlot> buildings)
 	{
 		// The shuffle ends any selection; the turn's snapshot takes the cards as they are before
