@@ -19,14 +19,14 @@ public static class HeyzapAds
 	}
 }
 
-public static class HZInterstitialAd
+// The ads fetched and not yet shown, by tag, for one kind of ad.
+class HZAdCache
 {
-	// When true, fetch makes nothing available.
-	public static bool FetchFails;
+	public bool FetchFails;
 
-	private static readonly HashSet<string> available = new HashSet<string>();
+	private readonly HashSet<string> available = new HashSet<string>();
 
-	public static void fetch(string tag)
+	public void Fetch(string tag)
 	{
 		if (!FetchFails)
 		{
@@ -34,14 +34,42 @@ public static class HZInterstitialAd
 		}
 	}
 
-	public static bool isAvailable(string tag)
+	public bool IsAvailable(string tag)
 	{
 		return available.Contains(tag);
 	}
 
+	// Uses the ad up; false when none was fetched.
+	public bool Take(string tag)
+	{
+		return available.Remove(tag);
+	}
+}
+
+public static class HZInterstitialAd
+{
+	private static readonly HZAdCache cache = new HZAdCache();
+
+	// When true, fetch makes nothing available.
+	public static bool FetchFails
+	{
+		get { return cache.FetchFails; }
+		set { cache.FetchFails = value; }
+	}
+
+	public static void fetch(string tag)
+	{
+		cache.Fetch(tag);
+	}
+
+	public static bool isAvailable(string tag)
+	{
+		return cache.IsAvailable(tag);
+	}
+
 	public static void show(string tag)
 	{
-		if (available.Remove(tag))
+		if (cache.Take(tag))
 		{
 			Debug.Log("HZInterstitialAd: showing interstitial '" + tag + "'");
 		}
@@ -51,29 +79,30 @@ public static class HZInterstitialAd
 public static class HZIncentivizedAd
 {
 	// When true, fetch makes nothing available.
-	public static bool FetchFails;
+	public static bool FetchFails
+	{
+		get { return cache.FetchFails; }
+		set { cache.FetchFails = value; }
+	}
 
 	// Told (state, tag) when a video is played: "show", then "incentivized_result_complete".
 	public static Action<string, string> AdDisplayListener;
 
-	private static readonly HashSet<string> available = new HashSet<string>();
+	private static readonly HZAdCache cache = new HZAdCache();
 
 	public static void fetch(string tag)
 	{
-		if (!FetchFails)
-		{
-			available.Add(tag);
-		}
+		cache.Fetch(tag);
 	}
 
 	public static bool isAvailable(string tag)
 	{
-		return available.Contains(tag);
+		return cache.IsAvailable(tag);
 	}
 
 	public static void show(string tag)
 	{
-		if (!available.Remove(tag))
+		if (!cache.Take(tag))
 		{
 			return;
 		}
