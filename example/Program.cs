@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
@@ -24,7 +25,12 @@ namespace Example
 			string mode = args.Length > 0 ? args[0] : "Normal";
 			bool full = args.Skip(1).Any(a => a.ToLowerInvariant() == "full");
 
-			Scene.Start(mode, full);
+			string locked = Scene.Start(mode, full);
+			if(locked != null)
+			{
+				Console.WriteLine(locked);
+				return;
+			}
 			Scene.Settle();
 			Console.WriteLine("Lines: " + Help);
 			Console.Write(Report());
@@ -121,7 +127,9 @@ namespace Example
 		/// <summary>
 		/// A button press: SendMessage to the named object. A button that is not interactable does
 		/// nothing. An argument naming an object is handed on as its component when the method takes
-		/// one. With no such object, a public static method of the class of that name is called.
+		/// one; to a method that takes a pointer event, the argument "X Y" is a screen position
+		/// (1080 x 1920, 0 0 at the bottom left). With no such object, a public static method of the
+		/// class of that name is called.
 		/// </summary>
 		public static void Send(string target, string method, string arg)
 		{
@@ -144,17 +152,28 @@ namespace Example
 			}
 			object value = arg;
 			GameObject named = arg == null ? null : GameObject.Find(arg);
-			if(named != null)
+			foreach(MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 			{
-				foreach(MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-				{
-					MethodInfo m = mb.GetType().GetMethod(method);
-					ParameterInfo[] ps = m == null ? null : m.GetParameters();
-					if(ps != null && ps.Length == 1 && typeof(Component).IsAssignableFrom(ps[0].ParameterType))
-						value = named.GetComponent(ps[0].ParameterType);
-				}
+				MethodInfo m = mb.GetType().GetMethod(method);
+				ParameterInfo[] ps = m == null ? null : m.GetParameters();
+				if(ps == null || ps.Length != 1)
+					continue;
+				if(named != null && typeof(Component).IsAssignableFrom(ps[0].ParameterType))
+					value = named.GetComponent(ps[0].ParameterType);
+				else if(typeof(BaseEventData).IsAssignableFrom(ps[0].ParameterType))
+					value = Pointer(arg);
 			}
 			go.SendMessage(method, value);
+		}
+
+		/// <summary>A pointer event at the typed screen position "X Y".</summary>
+		static PointerEventData Pointer(string arg)
+		{
+			string[] xy = (arg ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			float x = 0, y = 0;
+			if(xy.Length > 0) float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+			if(xy.Length > 1) float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+			return new PointerEventData { position = new Vector2(x, y) };
 		}
 
 		static string Tile(TILE_TYPE type, int level)
@@ -252,6 +271,8 @@ namespace Example
 				string shown = Describe(go, path);
 				if(shown != null) open.Add(shown);
 			}
+			if(NewCityStore.IsVisible())
+				open.Add("landmark in the centre: " + NewCityStore.LandmarkSprites[NewCityStore.Instance.fishEyes.GetCenterIndex()].name);
 			if(TouchScreenKeyboard.Current != null)
 				open.Add("keyboard [" + TouchScreenKeyboard.Current.text + "] (key Return confirms, key Escape cancels)");
 			if(open.Count > 0)

@@ -16,23 +16,16 @@ namespace Example
 		static readonly string[] landmarks = { "ClockTower", "Lighthouse", "Stadium", "Observatory" };
 
 		/// <summary>
-		/// Starts a game the way the menu does: "challenge" plays today's challenge mode, any other
-		/// argument is the mode name. Returns the root of the scene.
+		/// Starts a game the way the menu does (MainMenu.StartGame: "challenge" plays today's
+		/// challenge, any other argument is the mode), then loads and builds the scene. Returns the
+		/// menu's message when the player's level still locks the mode, else null.
 		/// </summary>
-		public static GameObject Start(string mode, bool fullGame)
+		public static string Start(string mode, bool fullGame)
 		{
 			GameManager.IS_FULL_GAME = fullGame;
-			MainMenu.IsChallenge = false;
-			if(mode.ToLowerInvariant() == "challenge")
-			{
-				ChallengeMenu.StartChallenge();
-				MainMenu.IsChallenge = true;
-				string[] challengeModes = { "Arcade", "QuickTap", "Zen" };
-				mode = challengeModes[ChallengeMenu.ChallengeModeIndex];
-			}
-			MainMenu.SelectedMode = mode;
-			// Leaving a game for the menu clears its deck, power-up selection and undo history.
-			GameManager.Clear();
+			string locked = MainMenu.StartGame(mode);
+			if(locked != null)
+				return locked;
 			Application.LoadLevel(GameManager.GAME_NAME);
 			RegisterAssets();
 			GameObject root = Build();
@@ -42,7 +35,7 @@ namespace Example
 			listener.AddComponent<NativeNotificationListener>();
 			root.SetActive(true);
 			listener.SetActive(true);
-			return root;
+			return null;
 		}
 
 		/// <summary>Runs frames of FrameTime until the seconds have passed (one frame at least).</summary>
@@ -221,12 +214,12 @@ namespace Example
 			coins.CoinPrefab = (GameObject)Resources.Load("Prefabs/Coin");
 
 			HudManager hud = BuildHud(root);
-			BuildPopUps(root);
+			PopUps popUps = BuildPopUps(root);
 			BuildMorePowerupUI(root);
 			BuildCoinShop(root);
 			BuildChallengeMenu(root, hud);
 			BuildLevelUnlocks(root);
-			BuildStoreAndMenus(root);
+			BuildStoreAndMenus(root, popUps);
 			TutorialWalkthrough walkthrough = BuildTutorials(root);
 			BuildEffects(root, hud);
 
@@ -261,7 +254,7 @@ namespace Example
 			return hud;
 		}
 
-		static void BuildPopUps(GameObject root)
+		static PopUps BuildPopUps(GameObject root)
 		{
 			PopUps popUps = Make<PopUps>(root, "PopUps");
 			GameObject go = popUps.gameObject;
@@ -272,7 +265,6 @@ namespace Example
 			popUps.AdErrorPopup = Child(go, "AdErrorPopup", false);
 			popUps.MoveableWarningPopup = Child(go, "MoveableWarningPopup", false);
 			popUps.PowerupWarningPopup = Child(go, "PowerupWarningPopup", false);
-			popUps.FreeGiftCoinCountText = Make<Text>(go, "FreeGiftCoinCountText");
 			popUps.PanelCoins = Child(go, "PanelCoins", false);
 			popUps.PanelShuffle = Child(go, "PanelShuffle", false);
 			popUps.PanelCrane = Child(go, "PanelCrane", false);
@@ -282,6 +274,7 @@ namespace Example
 			popUps.PanelTipShuffle = Child(go, "PanelTipShuffle", false);
 			popUps.PanelPowerupLocked = Child(go, "PanelPowerupLocked", false);
 			popUps.PanelPowerupLockedText = Make<Text>(popUps.PanelPowerupLocked, "Text");
+			return popUps;
 		}
 
 		static void BuildMorePowerupUI(GameObject root)
@@ -374,13 +367,14 @@ namespace Example
 			Make<LockedLevelInfo>(markers, "LockedCityhall").feature = UNLOCK_FEATURES.UI_Cityhall;
 		}
 
-		static void BuildStoreAndMenus(GameObject root)
+		static void BuildStoreAndMenus(GameObject root, PopUps popUps)
 		{
 			PanelOptions options = Make<PanelOptions>(root, "PanelOptions");
 			options.Root = Child(options.gameObject, "Root");
 
 			PanelFreeGift gift = Make<PanelFreeGift>(root, "PanelFreeGift");
 			gift.Root = Child(gift.gameObject, "Root");
+			popUps.FreeGiftCoinCountText = Make<Text>(gift.Root, "FreeGiftCoinCountText");
 
 			NewCityStore store = Make<NewCityStore>(root, "NewCityStore");
 			store.Root = Child(store.gameObject, "Root");
@@ -452,9 +446,10 @@ namespace Example
 			confetti.CubeSprites = new[] { new Sprite("cube0"), new Sprite("cube1") };
 			confetti.StraightSprites = new[] { new Sprite("strip0") };
 
-			// A confetti piece waits inactive until it is set off.
-			Confetti piece = Make<Confetti>(root, "Confetti", false);
+			// A confetti piece: placed, then ForceAwake once; StartAnimation sets off its fly-out.
+			Confetti piece = Make<Confetti>(root, "Confetti");
 			piece.transform.position = new Vector3(3, 4, 0);
+			piece.ForceAwake();
 
 			Make<BlurControl>(root, "BlurControl").gameObject.AddComponent<SpriteRenderer>();
 

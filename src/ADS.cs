@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The game's ads through HeyZapHelper: an interstitial after a game, and the rewarded video that,
-/// when RequestDestroySomeTiles is set, clears some tiles from a full board so play goes on.
+/// when RequestDestroySomeTiles is set, clears some tiles from a full board so play goes on, and
+/// otherwise grants the more-power-ups dialog's power-up.
 /// </summary>
 public class ADS : MonoBehaviour
 {
@@ -28,15 +29,19 @@ public class ADS : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With no video ready the ad error popup shows, and closing it ends the game.
+	/// With no video ready nothing is granted; for the full-board offer the ad error popup shows,
+	/// and closing it ends the game.
 	/// </summary>
 	public void PlayRewardVideoAd()
 	{
 		if(!HeyZapHelper.HasVideo())
 		{
 			HeyZapHelper.LoadVideo();
-			RequestDestroySomeTiles = false;
-			PopUps.ShowAdErrorPopup();
+			if(RequestDestroySomeTiles)
+			{
+				RequestDestroySomeTiles = false;
+				PopUps.ShowAdErrorPopup();
+			}
 			return;
 		}
 
@@ -64,6 +69,11 @@ public class ADS : MonoBehaviour
 			// The cleared board is the new start of the undo history.
 			GameStateManager.ClearPreviousStates();
 			GameStateManager.AddState();
+		}
+		else
+		{
+			// A video from the more-power-ups dialog grants its power-up.
+			MorePowerupUI.Instance.EarnPowerUp();
 		}
 
 		LoadRewardedVideos();

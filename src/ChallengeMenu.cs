@@ -195,6 +195,8 @@ public class ChallengeMenu : MonoBehaviour
             SoundManager.Play(SoundManager.Instance.ClipCityComplete);
 
             PlayerPrefs.SetInt(key, 1);
+            // The per-day key that Update reads to show the goal completed for the rest of the day.
+            PlayerPrefs.SetInt(day.DayOfYear + "__" + day.Year, 1);
             TextPopupManager.Instance.SpawnMoneyCollect(HudManager.Instance.ButtonGoal.gameObject, "+" + rewardAmt, Color.yellow, 0.8f);
             SoundManager.Play(SoundManager.Instance.ClipTutorialComplete);
 

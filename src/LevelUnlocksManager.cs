@@ -27,8 +27,8 @@ public class LevelUnlocksManager : MonoBehaviour
 	}
 	public static void OnTutorialCompleted()
 	{
-		// The two game editions use separate flags for TutorialA1: key 0 in one, key 1 in the
-		// other.
+		// The first lesson has its own flag in each edition: TutorialA1 sets key 0 in the simple
+		// one, TutorialB1 key 1 in the full one.
 		if (!GameManager.IS_FULL_GAME)
 		{
 			if (MainMenu.SelectedMode == "TutorialA1")
@@ -38,7 +38,7 @@ public class LevelUnlocksManager : MonoBehaviour
 		}
 		else
 		{
-			if (MainMenu.SelectedMode == "TutorialA1")
+			if (MainMenu.SelectedMode == "TutorialB1")
 			{
 				LevelUnlocksManager.MarkFinish(LevelUnlocksManager.tutorialStr1);
 			}
@@ -74,7 +74,7 @@ public class LevelUnlocksManager : MonoBehaviour
 		{
 			if (LevelUnlocksManager.IsUnlocked(UNLOCK_FEATURES.Tutorial_1) && !LevelUnlocksManager.IsFinished(LevelUnlocksManager.tutorialStr1))
 			{
-				MainMenu.SelectedMode = "TutorialA1";
+				MainMenu.SelectedMode = "TutorialB1";
 				return;
 			}
 			// Tutorial_3 (level 2) is checked before Tutorial_2 (level 4), so the earlier unlock

@@ -81,6 +81,8 @@ public class MorePowerupUI : MonoBehaviour
                 CoinShop.Instance.OnButtonPressed_Show();
             }
         }
+        if (type.Equals("Video"))
+            ADS.Instance.PlayRewardVideoAd();
         if (type.Equals("Exit"))
         {
             Hide();

@@ -78,8 +78,9 @@ public class TutorialWalkthrough : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The step panel's button: moves on from a step that only shows something, never past a
-	/// step that waits for the player to do a thing.
+	/// The step panel's button: moves on from a step that waits for no spot, parking, undo,
+	/// power-up slot or turn. A step whose lesson waits in its own update (a menu, a purchase, a
+	/// move that matches) is passed too.
 	/// </summary>
 	public void OnButtonPressedNext()
 	{

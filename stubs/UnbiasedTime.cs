@@ -37,4 +37,10 @@ public class UnbiasedTime
 		}
 		return defaultValue;
 	}
+
+	// Stores a timestamp in the form ReadTimestamp reads.
+	public static void WriteTimestamp(string key, DateTime time)
+	{
+		PlayerPrefs.SetString(key, time.Ticks.ToString(CultureInfo.InvariantCulture));
+	}
 }

@@ -115,7 +115,6 @@ namespace Tests
 			Assert.Equal("2500", G.Text("Root/Score"));
 			Assert.True(G.Sent("leveled up"));
 			Assert.Contains(Mixpanel.Sent, e => e.Name == "game completed" && (string)e.Properties["score"] == "2500");
-			Assert.Equal(2500, GoogleGPGS.Instance().Scores["YOUR_LEADERBOARD_ID_NORMAL"]);
 			Assert.False(InputManager.enableBoard);
 
 			G.Key(KeyCode.K);

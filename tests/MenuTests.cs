@@ -12,7 +12,7 @@ namespace Tests
 		[Fact]
 		public void DailyChallengePlaysTheModeOfTheDayAndPaysOnceADay()
 		{
-			G.Play("challenge");
+			G.Play("challenge", false, MainMenu.CHALLENGE_UNLOCK_LEVEL);
 			DateTime now = DateTime.Now;
 			int index = (now.DayOfYear + now.Year) % 3;
 			Assert.True(MainMenu.IsChallenge);
@@ -47,9 +47,12 @@ namespace Tests
 			Assert.Equal(money + 100, GameStat.Money);
 			Assert.DoesNotContain(Host.Objects, o => o.name.StartsWith("FireWork"));
 
+			// A later challenge game the same day shows the goal completed.
+			G.Start("challenge");
 			G.Send("ChallengeMenu", "OnButtonPressed", "Open");
 			Assert.True(TutorialWalkthrough.OpenQuestMenu);
 			Assert.Equal("Completed!", G.Text(mode + "/Status"));
+			Assert.Equal(money + 100, GameStat.Money);
 		}
 
 		[Fact]
@@ -152,29 +155,38 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PauseSchedulesRemindersResumeCancelsThemAndAClickOpensTheGift()
+		public void AClickOpensTheGiftRedeemedOnceAndPauseThenSchedulesItsReminders()
 		{
-			G.NewPlayer(MainMenu.CHALLENGE_UNLOCK_LEVEL);
-			PlayerPrefs.SetInt("GIFT_COUNTER", 1);
-			G.Start("Normal");
+			G.Play("Normal", false, MainMenu.CHALLENGE_UNLOCK_LEVEL);
 
+			// No gift redeemed yet: only the daily-challenge reminders.
 			Host.Pause(true);
 			int[] ids = NativeNotification.Scheduled.Select(n => n.Id).ToArray();
-			Assert.Contains(1, ids);
-			Assert.Contains(2, ids);
-			Assert.Contains(3, ids);
+			Assert.DoesNotContain(1, ids);
 			Assert.Contains(7, ids);
 			Assert.True(ids.Count(id => id >= 6 && id <= 35) >= 29);
-			Assert.Equal(5f, NativeNotification.Scheduled.First(n => n.Id == 1).DelaySeconds);
 			Assert.True(G.Sent("session completed"));
-
 			Host.Pause(false);
 			Assert.Empty(NativeNotification.Scheduled);
 			Assert.True(G.Sent("session started"));
 
-			NativeNotificationAgent.FireClick(null);
-			Scene.Settle();
+			Program.Execute("notify");
 			Assert.True(G.Open("PanelFreeGift/Root"));
+			Assert.Equal("" + PanelFreeGift.GIFT_COINS, G.Text("Root/FreeGiftCoinCountText"));
+			G.Send("PanelFreeGift", "OnButtonPressed", "Redeem");
+			G.Send("PanelFreeGift", "OnButtonPressed", "Redeem");
+			Assert.Equal(PanelFreeGift.GIFT_COINS, GameStat.Money);
+			G.Send("PanelFreeGift", "OnButtonPressed", "Close");
+			Program.Execute("notify");
+			Assert.Equal("", G.Text("Root/FreeGiftCoinCountText"));
+
+			// The next gift is a day away: its reminder comes then, the follow-ups 3 and 7 days later.
+			Host.Pause(true);
+			NativeNotification.Notification[] gift = NativeNotification.Scheduled.Where(n => n.Id <= 3).OrderBy(n => n.Id).ToArray();
+			Assert.Equal(new[] { 1, 2, 3 }, gift.Select(n => n.Id));
+			Assert.InRange(gift[0].DelaySeconds, 86390f, 86400f);
+			Assert.InRange(gift[2].DelaySeconds, 8 * 86390f, 8 * 86400f);
+			Host.Pause(false);
 
 			// A tutorial or a low level schedules nothing.
 			G.Play("TutorialB1", false, MainMenu.CHALLENGE_UNLOCK_LEVEL);

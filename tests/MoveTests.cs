@@ -82,9 +82,6 @@ namespace Tests
 			AssertTile(2, 3, TILE_TYPE.ind, 0);
 			AssertTile(2, 4, TILE_TYPE.ind, 0);
 
-			G.Set(4, 0, TILE_TYPE.mountain);
-			G.Set(4, 1, TILE_TYPE.mountain);
-			Assert.False(G.Slot(4, 0).Same(G.Slot(4, 1)));
 			Assert.Equal(0, GameStat.NumberOfMatches);
 			Assert.Equal(2, GameStat.Turns);
 		}

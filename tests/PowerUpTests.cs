@@ -162,9 +162,21 @@ namespace Tests
 			Assert.False(G.Open("CoinShop/Root"));
 			Assert.True(G.Open("MorePowerupUI/Root"));
 
-			G.Send("MorePowerupUI", "EarnPowerUp");
+			// The video button: a watched video grants one use. No other video comes after it.
+			HZIncentivizedAd.FetchFails = true;
+			G.Send("MorePowerupUI", "OnButtonPressed", "Video");
 			Assert.Equal(1, Slot(POWER_UP_TYPE.POWER_UP_SHUFFLE).RemainingPowerUps);
+			Assert.True(G.Sent("Video Ad Watched - Powerup"));
+			Assert.False(G.Open("MorePowerupUI/Root"));
 			Assert.True(InputManager.enableBoard);
+
+			// With no video ready nothing is granted, and the game goes on.
+			Slot(POWER_UP_TYPE.POWER_UP_SHUFFLE).RemainingPowerUps = 0;
+			G.Send("PowerUpShuffle", "OnMouseDown");
+			G.Send("MorePowerupUI", "OnButtonPressed", "Video");
+			Assert.Equal(0, Slot(POWER_UP_TYPE.POWER_UP_SHUFFLE).RemainingPowerUps);
+			Assert.False(G.Open("PopUps/AdErrorPopup"));
+			Assert.False(GameStat.GameOver);
 		}
 
 		[Fact]
@@ -173,20 +185,24 @@ namespace Tests
 			Game();
 			int stars = Slot(POWER_UP_TYPE.POWER_UP_STAR).RemainingPowerUps;
 			int cranes = Slot(POWER_UP_TYPE.POWER_UP_CRANE).RemainingPowerUps;
-			GameStat.PowerupScores = 999;
-			PowerUpRewardManager.Check();
-			Assert.Equal(stars, Slot(POWER_UP_TYPE.POWER_UP_STAR).RemainingPowerUps);
+			G.Set(0, 0, TILE_TYPE.com);
+			G.Set(1, 0, TILE_TYPE.com);
+			GameStat.PowerupScores = 990;
+			G.Baseline();
 
-			GameStat.PowerupScores = 2000;
-			PowerUpRewardManager.Check();
+			// A match of three level-0 tiles scores 60: past the mark at 1000.
+			G.Card(TILE_TYPE.com);
+			Scene.Tap(2, 0);
 			Assert.Equal(stars + 1, Slot(POWER_UP_TYPE.POWER_UP_STAR).RemainingPowerUps);
-			Assert.Equal(cranes + 1, Slot(POWER_UP_TYPE.POWER_UP_CRANE).RemainingPowerUps);
+			Assert.Equal(cranes, Slot(POWER_UP_TYPE.POWER_UP_CRANE).RemainingPowerUps);
 
-			// Undo gives the marks back with the counts.
-			PowerUpRewardManagerState state = new PowerUpRewardManagerState { NextRewardScore = 1000, RewardIndex = 0 };
-			PowerUpRewardManager.Instance.Load(state);
-			PowerUpRewardManager.Check();
-			Assert.Equal(stars + 2, Slot(POWER_UP_TYPE.POWER_UP_STAR).RemainingPowerUps);
+			// Undo gives the mark back with the count, so the same move earns it again.
+			G.Send("UndoButton", "OnButtonPressed");
+			Assert.Equal(stars, Slot(POWER_UP_TYPE.POWER_UP_STAR).RemainingPowerUps);
+			Assert.Equal(990, GameStat.PowerupScores);
+			Scene.Tap(2, 0);
+			Assert.Equal(stars + 1, Slot(POWER_UP_TYPE.POWER_UP_STAR).RemainingPowerUps);
+			Assert.Equal(cranes, Slot(POWER_UP_TYPE.POWER_UP_CRANE).RemainingPowerUps);
 		}
 	}
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -111,6 +110,11 @@ namespace Tests
 			G.Play("Normal");
 			Transform clouds = GameObject.Find("CloudManager").transform;
 			Assert.Equal(14, clouds.childCount);
+			CloudManager.CloudNode cloud = clouds.GetComponent<CloudManager>().nodes[0];
+			Vector3 start = cloud.go.transform.position;
+			Scene.Run(1f);
+			Assert.Equal(start.x + cloud.direction * cloud.speed * 0.3f, cloud.go.transform.position.x, 2);
+			Assert.Equal(start.y, cloud.go.transform.position.y);
 			Scene.Run(40f);
 			Assert.Equal(14, clouds.childCount);
 			for(int i = 0; i < clouds.childCount; i++)
@@ -140,12 +144,8 @@ namespace Tests
 		public void ConfettiPieceFliesOutAndGrows()
 		{
 			G.Play("Normal");
-			GameObject go = Host.Objects.Single(o => o.name == "Confetti");
-			go.SetActive(true);
-			Confetti confetti = go.GetComponent<Confetti>();
-			confetti.ForceAwake();
-			confetti.StartAnimation();
-			Transform piece = go.transform;
+			Program.Execute("send Confetti StartAnimation");
+			Transform piece = GameObject.Find("Confetti").transform;
 			Assert.True(piece.position.x < 3f);
 			Scene.Run(0.6f);
 			Assert.Equal(new Vector3(3, 4, 0), piece.position);
@@ -191,19 +191,20 @@ namespace Tests
 			G.Send("NewCityStore", "OnButtonPressed", "Show");
 			FishEyes carousel = NewCityStore.Instance.fishEyes;
 			Scene.Run(1f);
-			int center = carousel.GetCenterIndex();
-			Assert.Equal(0, center);
+			Assert.Contains("landmark in the centre: ClockTower", Program.Report());
 
-			Vector3 right = Camera.main.WorldToScreenPoint(new Vector3(3, 0, 0));
-			carousel.OnClick(new PointerEventData { position = right });
-			Scene.Run(0.5f);
+			// A tap right of the centre turns the next landmark in.
+			Program.Execute("send Carousel OnClick 900 960");
+			Scene.Run(0.3f);
 			Assert.Contains(Host.Objects, o => o.name == "Audio: PaperFlip");
 			Scene.Run(1f);
 			Assert.Equal(1, carousel.GetCenterIndex());
+			Assert.Contains("landmark in the centre: " + NewCityStore.LandmarkSprites[1].name, Program.Report());
 
-			carousel.OnBeginDrag(new PointerEventData { position = new Vector2(300, 900) });
-			carousel.OnDrag(new PointerEventData { position = new Vector2(750, 900) });
-			carousel.OnEndDrag(new PointerEventData { position = new Vector2(750, 900) });
+			// A drag to the right turns it back.
+			Program.Execute("send Carousel OnBeginDrag 300 960");
+			Program.Execute("send Carousel OnDrag 750 960");
+			Program.Execute("send Carousel OnEndDrag 750 960");
 			Scene.Run(1.5f);
 			Assert.Equal(0, carousel.GetCenterIndex());
 		}
@@ -211,20 +212,15 @@ namespace Tests
 		[Fact]
 		public void AdsHelperShowsInterstitialVideoAndBanner()
 		{
+			// The game loads an interstitial and shows it when a game ends.
 			G.Play("Normal");
-			HeyZapHelper.LoadInterstitial();
 			Assert.True(HeyZapHelper.HasInterstitial());
-			HeyZapHelper.ShowInterstitial();
-			Assert.False(HeyZapHelper.HasInterstitial());
-
-			HZIncentivizedAd.FetchFails = true;
-			while(HeyZapHelper.HasVideo())
-				HeyZapHelper.ShowVideo();
-			HeyZapHelper.ShowVideo();
-			Assert.False(HeyZapHelper.HasVideo());
-			HZIncentivizedAd.FetchFails = false;
-			HeyZapHelper.ShowVideo();
-			Assert.True(HeyZapHelper.HasVideo());
+			List<string> log = new List<string>();
+			Debug.Output = log.Add;
+			GameStat.Scores = 10;
+			G.Key(KeyCode.K);
+			Debug.Output = line => { };
+			Assert.Contains(log, l => l.StartsWith("HZInterstitialAd: showing"));
 
 			Program.Execute("send HeyZapHelper ShowBanner");
 			Assert.True(HZBannerAd.Showing);

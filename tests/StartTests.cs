@@ -69,6 +69,9 @@ namespace Tests
 			PlayerPrefs.DeleteAll();
 			G.Start("Normal");
 			Assert.Equal("TutorialA1", MainMenu.SelectedMode);
+			PlayerPrefs.DeleteAll();
+			G.Start("Normal", true);
+			Assert.Equal("TutorialB1", MainMenu.SelectedMode);
 
 			// Full edition: at level 2 Tutorial_3 is unlocked before Tutorial_2.
 			PlayerPrefs.DeleteAll();
@@ -88,6 +91,20 @@ namespace Tests
 			G.NewPlayer(7);
 			G.Start("Normal", true);
 			Assert.Equal("Normal", MainMenu.SelectedMode);
+		}
+
+		[Fact]
+		public void TheMenuDoesNotStartAModeOrTheChallengeThatTheLevelLocks()
+		{
+			G.Play("Normal", true, 4);
+			Assert.Equal("Reach level 15 to unlock!", Example.Scene.Start("Arcade", true));
+			Assert.Equal("Reach level 5 to unlock!", Example.Scene.Start("challenge", false));
+			Assert.Equal("Normal", MainMenu.SelectedMode);
+			Assert.False(MainMenu.IsChallenge);
+
+			G.NewPlayer(12);
+			Assert.Null(Example.Scene.Start("Zen", true));
+			Assert.Equal(GameModes.ZEN, GameLogic.currentGameMode);
 		}
 
 		[Fact]

@@ -69,7 +69,7 @@ namespace Tests
 		[InlineData("TutorialOld", false, 1, null)]
 		[InlineData("Tutorial", false, 1, null)]
 		[InlineData("TutorialA1", false, 1, "_Finished_tutorial_0_")]
-		[InlineData("TutorialB1", false, 1, null)]
+		[InlineData("TutorialB1", true, 1, "_Finished_tutorial_1_")]
 		[InlineData("TutorialB2", true, 4, "_Finished_tutorial_2_")]
 		[InlineData("TutorialB3", true, 2, "_Finished_tutorial_3_")]
 		[InlineData("TutorialB4", true, 7, "_Finished_tutorial_4_")]
@@ -78,7 +78,8 @@ namespace Tests
 			G.NewPlayer(level);
 			if(finishedKey != null)
 				PlayerPrefs.DeleteKey(finishedKey);
-			G.Start(mode, full);
+			// A lesson the player has not finished is the one the menu's Normal starts.
+			G.Start(finishedKey != null ? "Normal" : mode, full);
 			Assert.Equal(mode, MainMenu.SelectedMode);
 			TutorialWalkthrough w = TutorialWalkthrough.Instance;
 			int steps = w.tutorialCurrent.TutorialSteps.Length;
