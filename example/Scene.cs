@@ -292,6 +292,7 @@ namespace Example
 			more.spriteCrane = new Sprite("crane");
 			more.spriteShuffle = new Sprite("shuffle");
 			more.spriteHammer = new Sprite("hammer");
+			more.spriteBulldozer = new Sprite("bulldozer");
 		}
 
 		static void BuildCoinShop(GameObject root)

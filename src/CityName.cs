@@ -43,6 +43,8 @@ public class CityName : MonoBehaviour
 				{
 					this.SetName(this.name);
 				}
+				// Also clears a preview left by text that was typed and then deleted.
+				this.SetName(this.name);
 				this.tsk = null;
 			}
 			else if (this.tsk.text.Length > 0)

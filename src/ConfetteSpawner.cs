@@ -65,7 +65,7 @@ public class ConfetteSpawner : MonoBehaviour
 			gameObject.transform.localScale = Vector3.one * 0.45f;
 			ConfetteSpawner.Node node = new ConfetteSpawner.Node();
 			node.go = gameObject;
-			node.position = gameObject.transform.position;
+			node.position = gameObject.transform.localPosition;
 			node.velocity = new Vector2(UnityEngine.Random.Range(-this.spread, this.spread), UnityEngine.Random.Range(this.minS, this.maxS));
 			this.nodes.Add(node);
 			// Points the piece along its launch direction: straight up (atan2 = 90°) gives 180°.
@@ -86,7 +86,7 @@ public class ConfetteSpawner : MonoBehaviour
 			gameObject2.transform.localScale = Vector3.one * 1.5f;
 			ConfetteSpawner.Node node2 = new ConfetteSpawner.Node();
 			node2.go = gameObject2;
-			node2.position = gameObject2.transform.position;
+			node2.position = gameObject2.transform.localPosition;
 			node2.velocity = new Vector2(UnityEngine.Random.Range(-this.spread, this.spread), UnityEngine.Random.Range(this.minS * 0.7f, this.maxS * 0.7f));
 			this.nodes.Add(node2);
 			node2.rot = Mathf.Atan2(node2.velocity.y, node2.velocity.x) * 180f / 3.14159274f + 90f;

@@ -11,12 +11,12 @@ public class LockedLevelToast : MonoBehaviour
 	}
 	public void Show(LockedLevelInfo info)
 	{
-		// Input is turned off before the lock check, and Hide turns it back on.
-		InputManager.SetEnabledAllInput(false, false);
 		// Re-runs the check first, so a feature unlocked meanwhile shows no toast.
 		info.Start();
 		if (info.gameObject.activeSelf)
 		{
+			// Input is off while the toast shows, and Hide turns it back on.
+			InputManager.SetEnabledAllInput(false, false);
 			int num = LevelUnlocksManager.IsUnlockedLevel(info.feature);
 			this.Holder.SetActive(true);
 			this.text.text = "Reach level " + num + " to unlock!";

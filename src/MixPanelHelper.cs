@@ -149,12 +149,12 @@ public class MixPanelHelper : MonoBehaviour {
         if (GameIsPaused)
             return;
 
-        // Flushes prefs to disk because the process may end after this callback.
-        PlayerPrefs.Save();
         if (GameStat.ActiveGame)
             TrackGameComplete();
 
         TrackSessionCompleted();
+        // Flushes prefs to disk, counters included, because the process may end after this callback.
+        PlayerPrefs.Save();
     }
 
     /// <summary>
@@ -178,16 +178,17 @@ public class MixPanelHelper : MonoBehaviour {
     }
 
     void SendGameCompleted() {
-        PlayerPrefs.Save();
         if (GameStat.ActiveGame)
             TrackGameComplete();
         
         TrackSessionCompleted();
+        PlayerPrefs.Save();
     }
     #endregion
 
     void Update() {
-        if (Input.GetKeyDown(KeyCode.P))
+        // A developer's reset, kept to the editor.
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.P))
             PlayerPrefs.DeleteAll();
 
         // Time.deltaTime is scaled, so both timers stop while Time.timeScale is 0.

@@ -17,6 +17,7 @@ public class MorePowerupUI : MonoBehaviour
     public Sprite spriteCrane;
     public Sprite spriteShuffle;
     public Sprite spriteHammer;
+    public Sprite spriteBulldozer;
 
     public Text coinText;
     public Text costText;
@@ -115,6 +116,12 @@ public class MorePowerupUI : MonoBehaviour
             titleText.text = "SHUFFLE POWERUP";
             image.sprite = spriteShuffle;
             titleBody.text = "Shuffle the board around.\n\n";
+        }
+        if (powerUpType == POWER_UP_TYPE.POWER_UP_BULLDOZER)
+        {
+            titleText.text = "BULLDOZER POWERUP";
+            image.sprite = spriteBulldozer;
+            titleBody.text = "Clear a tile.\n\n";
         }
 
         costText.text = string.Empty + GetPowerupPrice(powerUpType);

@@ -115,6 +115,10 @@ public class PopUps : MonoBehaviour
         PanelTipCrane.SetActive(false); 
         PanelTipHammer.SetActive(false); 
         PanelTipShuffle.SetActive(false); 
+        PanelCoins.SetActive(false);
+        PanelCrane.SetActive(false);
+        PanelHammer.SetActive(false);
+        PanelShuffle.SetActive(false);
         InputManager.SetEnabledAllInput(true);
         SoundManager.Play(SoundManager.Instance.ClipButtonClick);
     }
@@ -195,12 +199,13 @@ public class PopUps : MonoBehaviour
             shouldClose = shouldClose || PanelShuffle.activeSelf;
             shouldClose = shouldClose || AdErrorPopup.activeSelf;
             shouldClose = shouldClose || WatchVideoPopup.activeSelf;
-            // Escape on the video offer counts as declining it, which ends the game.
-            if(WatchVideoPopup.activeSelf)
+            // Escape on the video offer counts as declining it, and on the ad error as closing it;
+            // both end the game, and EndGame closes them.
+            if(WatchVideoPopup.activeSelf || AdErrorPopup.activeSelf)
             {
                 EndGame();
             }
-            if(shouldClose)
+            else if(shouldClose)
             {
                 OnButtonPressedOk();
             }

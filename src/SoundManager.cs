@@ -53,8 +53,10 @@ public class AWrap {
             dead = ((!source.isPlaying) && (!AudioListener.pause)) || (volume == 0);
         }
         else {
-            if (source.clip.loadState == AudioDataLoadState.Loaded)
+            if (source.clip.loadState == AudioDataLoadState.Loaded) {
                 source.Play();
+                played = true;
+            }
             
             dead = false;
         }
@@ -134,7 +136,7 @@ public class SoundManager : MonoBehaviour {
 
     public IEnumerator _Play(string clip, float volume = 1f, float pitch = 1f, bool ignoreAL = false) {
         if (!MatchCitySettings.IsSoundOn()) {
-            yield return null;
+            yield break;
         }
 
         AudioClipHandler handler = new AudioClipHandler();
@@ -199,7 +201,9 @@ public class SoundManager : MonoBehaviour {
                 path = System.IO.Path.Combine(path, "StreamingAssets");
 
                 #region ANDROID patch for WWW not finding the path
+#if UNITY_ANDROID && !UNITY_EDITOR
                 path = "jar:file://" + Application.dataPath + "!/assets/";
+#endif
                 #endregion
 
                 path = System.IO.Path.Combine(path, "Audio");

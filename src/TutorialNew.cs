@@ -279,9 +279,8 @@ public class TutorialNew : TutorialBase
                     turnTillNormal = GameStat.Turns + 5;
                 }
 
-                // While turnTillNormal is -1, this comparison holds for any non-negative turn
-                // count.
-                if (GameStat.Turns > turnTillNormal && DeckSlot.DrawType == DeckSlot.DRAW_TYPE.EASY)
+                // Draws stay EASY until five turns after step 12.
+                if (turnTillNormal != -1 && GameStat.Turns > turnTillNormal && DeckSlot.DrawType == DeckSlot.DRAW_TYPE.EASY)
                 {
                     DeckSlot.DrawType = DeckSlot.DRAW_TYPE.MEDIUM;
                 }

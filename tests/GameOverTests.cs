@@ -80,6 +80,14 @@ namespace Tests
 			Assert.False(GameStat.GameOver);
 			G.Send("PopUps", "CloseAdErrorPopup");
 			Assert.True(GameStat.GameOver);
+
+			// Escape closes it the same way.
+			NearlyFullBoard(false);
+			Scene.Tap(4, 4);
+			G.Send("PopUps", "OnWatchVideoPopupClick", "true");
+			G.Key(KeyCode.Escape);
+			Assert.False(G.Open("PopUps/AdErrorPopup"));
+			Assert.True(GameStat.GameOver);
 		}
 
 		[Fact]

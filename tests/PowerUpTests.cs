@@ -177,6 +177,11 @@ namespace Tests
 			Assert.Equal(0, Slot(POWER_UP_TYPE.POWER_UP_SHUFFLE).RemainingPowerUps);
 			Assert.False(G.Open("PopUps/AdErrorPopup"));
 			Assert.False(GameStat.GameOver);
+
+			G.Send("MorePowerupUI", "OnButtonPressed", "Exit");
+			Slot(POWER_UP_TYPE.POWER_UP_BULLDOZER).RemainingPowerUps = 0;
+			G.Send("PowerUpBulldozer", "OnMouseDown");
+			Assert.Equal("BULLDOZER POWERUP", G.Text("Root/Title"));
 		}
 
 		[Fact]

@@ -22,8 +22,18 @@ namespace Tests
 
 			PanelOptions.IsSFXEnable = false;
 			SoundManager.Play(SoundManager.Instance.ClipCombine);
+			SoundManager.Instance.StartCoroutine(SoundManager.Instance._Play(SoundManager.Instance.ClipCombine));
 			Scene.Settle();
 			Assert.DoesNotContain(Host.Objects, o => o.name == "Audio: Combine");
+
+			// A clip that loads later plays once and then ends.
+			AudioClip late = new AudioClip("Late", 1f) { loadState = AudioDataLoadState.Loading };
+			AWrap wrap = new AWrap(late);
+			late.loadState = AudioDataLoadState.Loaded;
+			wrap.Update();
+			Scene.Run(1.2f);
+			wrap.Update();
+			Assert.True(wrap.dead);
 		}
 
 		[Fact]
@@ -69,6 +79,8 @@ namespace Tests
 			// A game without score is not counted.
 			G.Start("Normal");
 			G.Key(KeyCode.K);
+			Assert.Equal(1, MixPanelHelper.GetTotalNumberOfGamesPlayed());
+			G.Key(KeyCode.P);
 			Assert.Equal(1, MixPanelHelper.GetTotalNumberOfGamesPlayed());
 
 			MixPanelHelper.TrackAppOpened();
@@ -125,12 +137,14 @@ namespace Tests
 		public void ConfettiBurstsEightyPiecesThatStopAfterFourSeconds()
 		{
 			G.Play("Normal");
-			G.Send("ConfetteSpawner", "Explode");
 			Transform spawner = GameObject.Find("ConfetteSpawner").transform;
+			spawner.position = new Vector3(200, 300, 0);
+			G.Send("ConfetteSpawner", "Explode");
 			Assert.Equal(80, spawner.childCount);
 			Scene.Run(1f);
 			Vector3 moving = spawner.GetChild(0).localPosition;
 			Assert.NotEqual(Vector3.zero, moving);
+			Assert.True(moving.magnitude < 20f, "pieces start from the spawner");
 			Scene.Run(3.2f);
 			Vector3 stopped = spawner.GetChild(0).localPosition;
 			Scene.Run(1f);

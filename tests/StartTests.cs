@@ -20,8 +20,7 @@ namespace Tests
 		[InlineData("Arcade", 6, GameModes.ARCADE, DeckSlot.DRAW_TYPE.RANDOM)]
 		[InlineData("PocketGamer", 5, GameModes.POCKETGAMER, DeckSlot.DRAW_TYPE.POCKET_GAMER)]
 		[InlineData("TutorialOld", 5, GameModes.TUTORIAL, DeckSlot.DRAW_TYPE.EASY)]
-		// TutorialNew moves its draws from EASY to MEDIUM on its first frame.
-		[InlineData("Tutorial", 6, GameModes.TUTORIAL, DeckSlot.DRAW_TYPE.MEDIUM)]
+		[InlineData("Tutorial", 6, GameModes.TUTORIAL, DeckSlot.DRAW_TYPE.EASY)]
 		[InlineData("TutorialA1", 5, GameModes.TUTORIAL, DeckSlot.DRAW_TYPE.EASY)]
 		[InlineData("TutorialB1", 5, GameModes.TUTORIAL, DeckSlot.DRAW_TYPE.EASY)]
 		[InlineData("TutorialB2", 5, GameModes.TUTORIAL, DeckSlot.DRAW_TYPE.EASY)]
@@ -149,6 +148,12 @@ namespace Tests
 			Assert.False(InputManager.enableBoard);
 			G.Send("LockedLevelToast", "Hide");
 			Assert.False(G.Open("LockedLevelToast/Holder"));
+
+			// Unlocked meanwhile: no toast, and input stays on.
+			GameStat.Levels = 4;
+			G.Send("LockedLevelToast", "Show", "LockedParking");
+			Assert.False(G.Open("LockedLevelToast/Holder"));
+			Assert.True(InputManager.enableBoard);
 		}
 	}
 }
