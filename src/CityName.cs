@@ -28,8 +28,8 @@ public class CityName : MonoBehaviour
 			}
 			if (!this.tsk.active)
 			{
-				// Only a confirmed, non-empty entry is saved. A cancelled entry puts the last
-				// saved name back on screen.
+				// Only a confirmed, non-empty entry is saved. Any other entry, typed text later
+				// deleted included, puts the last saved name back on screen.
 				if (this.tsk.done)
 				{
 					if (this.tsk.text.Length > 0)
@@ -39,11 +39,6 @@ public class CityName : MonoBehaviour
 						this.SetName(this.name);
 					}
 				}
-				else if (this.tsk.text.Length > 0)
-				{
-					this.SetName(this.name);
-				}
-				// Also clears a preview left by text that was typed and then deleted.
 				this.SetName(this.name);
 				this.tsk = null;
 			}
