@@ -108,14 +108,14 @@ public class LevelUnlocksManager : MonoBehaviour
 	public static bool IsUnlocked(UNLOCK_FEATURES type)
 	{
 		int levels = GameStat.Levels;
-		int num = LevelUnlocksManager.IsUnlockedLevel(type);
-		return levels >= num;
+		int requiredLevel = LevelUnlocksManager.GetUnlockLevel(type);
+		return levels >= requiredLevel;
 	}
 	/// <summary>
 	/// Returns the player level a feature needs. Features not listed here need level 0, so they
 	/// always count as unlocked.
 	/// </summary>
-	public static int IsUnlockedLevel(UNLOCK_FEATURES type)
+	public static int GetUnlockLevel(UNLOCK_FEATURES type)
 	{
 		if (!GameManager.IS_FULL_GAME)
 		{
@@ -200,14 +200,13 @@ public class LevelUnlocksManager : MonoBehaviour
 		{
 			return 0.02f;
 		}
-		return 0.015f + (float)levels * 0.0025f;
+		return 0.015f + levels * 0.0025f;
 	}
 	public static int GetComBonus()
 	{
 		int levels = GameStat.Levels;
 		// Integer division, so +1 for every 5 levels: level 14 gives 2.
-		int result = levels / 5;
-		return result;
+		return levels / 5;
 	}
 	private void Start()
 	{
@@ -231,8 +230,8 @@ public class LevelUnlocksManager : MonoBehaviour
 		this.Root.gameObject.SetActive(true);
 		InputManager.SetEnabledAllInput(false, false);
 		// Fills the bar with progress toward the next level, for example 50 of 200 exp gives 0.25.
-		float num = (float)GameStat.Exp / (float)GameStat.CalculateRequireExpForLevel(GameStat.Levels + 1);
-		this.ExpPivot.transform.localScale = new Vector3(num, 1f, 1f);
+		float expProgress = (float)GameStat.Exp / GameStat.CalculateRequireExpForLevel(GameStat.Levels + 1);
+		this.ExpPivot.transform.localScale = new Vector3(expProgress, 1f, 1f);
 	}
 	public void Hide()
 	{

@@ -17,9 +17,9 @@ public class LockedLevelToast : MonoBehaviour
 		{
 			// Input is off while the toast shows, and Hide turns it back on.
 			InputManager.SetEnabledAllInput(false, false);
-			int num = LevelUnlocksManager.IsUnlockedLevel(info.feature);
+			int unlockLevel = LevelUnlocksManager.GetUnlockLevel(info.feature);
 			this.Holder.SetActive(true);
-			this.text.text = "Reach level " + num + " to unlock!";
+			this.text.text = "Reach level " + unlockLevel + " to unlock!";
 			this.textLevel.text = string.Empty + GameStat.Levels;
 		}
 		SoundManager.Play(SoundManager.Instance.ClipClickUp);

@@ -38,7 +38,7 @@ public class MainMenu
 		foreach(UNLOCK_FEATURES feature in new[] { UNLOCK_FEATURES.Mode_Blitz, UNLOCK_FEATURES.Mode_Zen, UNLOCK_FEATURES.Mode_Arcade })
 		{
 			if(feature.ToString() == "Mode_" + mode && !LevelUnlocksManager.IsUnlocked(feature))
-				return "Reach level " + LevelUnlocksManager.IsUnlockedLevel(feature) + " to unlock!";
+				return "Reach level " + LevelUnlocksManager.GetUnlockLevel(feature) + " to unlock!";
 		}
 
 		IsChallenge = challenge;

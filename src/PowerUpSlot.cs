@@ -228,7 +228,7 @@ public class PowerUpSlot : MonoBehaviour
 		bool requested = MatchCitySettings.IsTutorial && TutorialWalkthrough.Instance.RequestPowerUpSlot == this;
 		if(!IsLevelUnlocked() && !requested)
 		{
-			PopUps.ShowPowerupLockedPopup(LevelUnlocksManager.IsUnlockedLevel(Feature()), transform.position);
+			PopUps.ShowPowerupLockedPopup(LevelUnlocksManager.GetUnlockLevel(Feature()), transform.position);
 			return;
 		}
 		if(RemainingPowerUps <= 0)

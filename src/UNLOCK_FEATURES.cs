@@ -1,5 +1,5 @@
 /// <summary>
-/// Features that open with the player level; LevelUnlocksManager.IsUnlockedLevel gives the level
+/// Features that open with the player level; LevelUnlocksManager.GetUnlockLevel gives the level
 /// each one needs.
 /// </summary>
 public enum UNLOCK_FEATURES
