@@ -23,22 +23,22 @@ public class ChangeAnimation : MonoBehaviour
 	{
 		float lerpInSpeed = 4f;
 		float alpha = 0f;
-		RectTransform component = ChangeAnimation.Instance.GetComponent<RectTransform>();
-		float num = (end.rect.width - start.rect.width) * alpha + start.rect.width;
-		float num2 = (end.rect.height - start.rect.height) * alpha + start.rect.height;
-		Vector3 vector = (end.position - start.position) * alpha + start.position;
+		RectTransform rect = ChangeAnimation.Instance.GetComponent<RectTransform>();
+		float width = (end.rect.width - start.rect.width) * alpha + start.rect.width;
+		float height = (end.rect.height - start.rect.height) * alpha + start.rect.height;
+		Vector3 pos = (end.position - start.position) * alpha + start.position;
 		// Keeps this object's own depth so only x and y follow the interpolated rect.
-		vector.z = component.position.z;
-		component.sizeDelta = new Vector2(num, num2);
-		component.position = vector;
-		Image component2 = ChangeAnimation.Instance.GetComponent<Image>();
+		pos.z = rect.position.z;
+		rect.sizeDelta = new Vector2(width, height);
+		rect.position = pos;
+		Image img = ChangeAnimation.Instance.GetComponent<Image>();
 		alpha = 0f;
 		while (alpha < 1f)
 		{
 			alpha = Mathf.Min(1f, alpha + Time.deltaTime * lerpInSpeed);
-			Color color = component2.color;
+			Color color = img.color;
 			color.a = alpha;
-			component2.color = color;
+			img.color = color;
 			yield return new WaitForEndOfFrame();
 		}
 		yield break;

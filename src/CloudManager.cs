@@ -22,10 +22,8 @@ public class CloudManager : MonoBehaviour
 			this.Spawn(UnityEngine.Random.Range(-10f, 10f), UnityEngine.Random.Range(-5f, 5f));
 		}
 	}
-	private void Spawn(float _x, float _y)
+	private void Spawn(float x, float y)
 	{
-		float x = _x;
-		float y = _y;
 		CloudManager.CloudNode cloudNode = new CloudManager.CloudNode();
 		cloudNode.go = (UnityEngine.Object.Instantiate(this.prefabs[UnityEngine.Random.Range(0, this.prefabs.Length)], new Vector3(x, y, -1f), Quaternion.identity) as GameObject);
 		cloudNode.direction = ((UnityEngine.Random.Range(0f, 1f) < 0.5f) ? -1f : 1f);
@@ -40,18 +38,18 @@ public class CloudManager : MonoBehaviour
 		{
 			CloudManager.CloudNode cloudNode = this.nodes[i];
 			Vector3 position = cloudNode.go.transform.position + new Vector3(cloudNode.direction * cloudNode.speed * 0.3f, 0f, 0f) * Time.deltaTime;
-			bool flag = false;
+			bool passedEdge = false;
 			// A cloud is replaced only when it passes the edge it is moving toward.
 			if (cloudNode.direction > 0f && position.x > 10f)
 			{
-				flag = true;
+				passedEdge = true;
 			}
 			if (cloudNode.direction < 0f && position.x < -10f)
 			{
-				flag = true;
+				passedEdge = true;
 			}
 			cloudNode.go.transform.position = position;
-			if (flag)
+			if (passedEdge)
 			{
 				// The replacement appears at the mirrored x (10.2 becomes -10.2) with a new random
 				// direction and speed.

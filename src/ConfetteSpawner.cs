@@ -23,16 +23,16 @@ public class ConfetteSpawner : MonoBehaviour
 	public float spread = 10f;
 	public float minS = 4f;
 	public float maxS = 10f;
-	private float timeStillStop;
+	private float timeTillStop;
 	private void Start()
 	{
 	}
 	private void Update()
 	{
-		this.timeStillStop -= Time.deltaTime;
+		this.timeTillStop -= Time.deltaTime;
 		// After the 4 seconds the pieces stop in place. They are not removed until the next
 		// Explode.
-		if (this.timeStillStop < 0f)
+		if (this.timeTillStop < 0f)
 		{
 			return;
 		}
@@ -50,48 +50,48 @@ public class ConfetteSpawner : MonoBehaviour
 	}
 	public void Explode()
 	{
-		this.timeStillStop = 4f;
+		this.timeTillStop = 4f;
 		// Clears the previous burst first, so repeated calls never pile up pieces.
 		this.KillAll();
 		for (int i = 0; i < 60; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.NodePrefab);
-			gameObject.transform.SetParent(base.transform);
-			gameObject.transform.localPosition = Vector3.zero;
+			GameObject piece = UnityEngine.Object.Instantiate<GameObject>(this.NodePrefab);
+			piece.transform.SetParent(base.transform);
+			piece.transform.localPosition = Vector3.zero;
 			// CubeSprites and StraightSprites must each hold at least one sprite.
-			int num = UnityEngine.Random.Range(0, this.CubeSprites.Length);
-			Sprite sprite = this.CubeSprites[num];
-			gameObject.GetComponent<Image>().sprite = sprite;
-			gameObject.transform.localScale = Vector3.one * 0.45f;
+			int spriteIndex = UnityEngine.Random.Range(0, this.CubeSprites.Length);
+			Sprite sprite = this.CubeSprites[spriteIndex];
+			piece.GetComponent<Image>().sprite = sprite;
+			piece.transform.localScale = Vector3.one * 0.45f;
 			ConfetteSpawner.Node node = new ConfetteSpawner.Node();
-			node.go = gameObject;
-			node.position = gameObject.transform.localPosition;
+			node.go = piece;
+			node.position = piece.transform.localPosition;
 			node.velocity = new Vector2(UnityEngine.Random.Range(-this.spread, this.spread), UnityEngine.Random.Range(this.minS, this.maxS));
 			this.nodes.Add(node);
 			// Points the piece along its launch direction: straight up (atan2 = 90°) gives 180°.
-			node.rot = Mathf.Atan2(node.velocity.y, node.velocity.x) * 180f / 3.14159274f + 90f;
+			node.rot = Mathf.Atan2(node.velocity.y, node.velocity.x) * 180f / Mathf.PI + 90f;
 			node.grav = -20f;
 			// Integer range, so the spin is -400 to 399 degrees per second.
-			node.rotSpeed = (float)UnityEngine.Random.Range(-400, 400);
+			node.rotSpeed = UnityEngine.Random.Range(-400, 400);
 		}
 		// The 20 long strips have no gravity or spin and fly straight at 70% of the launch speed.
 		for (int j = 0; j < 20; j++)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.NodePrefab);
-			gameObject2.transform.SetParent(base.transform);
-			gameObject2.transform.localPosition = Vector3.zero;
-			int num2 = UnityEngine.Random.Range(0, this.StraightSprites.Length);
-			Sprite sprite2 = this.StraightSprites[num2];
-			gameObject2.GetComponent<Image>().sprite = sprite2;
-			gameObject2.transform.localScale = Vector3.one * 1.5f;
-			ConfetteSpawner.Node node2 = new ConfetteSpawner.Node();
-			node2.go = gameObject2;
-			node2.position = gameObject2.transform.localPosition;
-			node2.velocity = new Vector2(UnityEngine.Random.Range(-this.spread, this.spread), UnityEngine.Random.Range(this.minS * 0.7f, this.maxS * 0.7f));
-			this.nodes.Add(node2);
-			node2.rot = Mathf.Atan2(node2.velocity.y, node2.velocity.x) * 180f / 3.14159274f + 90f;
-			node2.grav = 0f;
-			node2.rotSpeed = 0f;
+			GameObject strip = UnityEngine.Object.Instantiate<GameObject>(this.NodePrefab);
+			strip.transform.SetParent(base.transform);
+			strip.transform.localPosition = Vector3.zero;
+			int stripSpriteIndex = UnityEngine.Random.Range(0, this.StraightSprites.Length);
+			Sprite stripSprite = this.StraightSprites[stripSpriteIndex];
+			strip.GetComponent<Image>().sprite = stripSprite;
+			strip.transform.localScale = Vector3.one * 1.5f;
+			ConfetteSpawner.Node stripNode = new ConfetteSpawner.Node();
+			stripNode.go = strip;
+			stripNode.position = strip.transform.localPosition;
+			stripNode.velocity = new Vector2(UnityEngine.Random.Range(-this.spread, this.spread), UnityEngine.Random.Range(this.minS * 0.7f, this.maxS * 0.7f));
+			this.nodes.Add(stripNode);
+			stripNode.rot = Mathf.Atan2(stripNode.velocity.y, stripNode.velocity.x) * 180f / Mathf.PI + 90f;
+			stripNode.grav = 0f;
+			stripNode.rotSpeed = 0f;
 		}
 	}
 	public void KillAll()

@@ -19,12 +19,12 @@ public class Confetti : MonoBehaviour
 	public void ForceAwake()
 	{
 		this.endPosition = base.transform.position;
-		Vector3 normalized = Vector3.zero - this.endPosition;
-		normalized.z = 0f;
-		normalized.Normalize();
+		Vector3 direction = Vector3.zero - this.endPosition;
+		direction.z = 0f;
+		direction.Normalize();
 		// The start point is 2 units toward the world origin, so the piece flies outward. At the
 		// origin itself, start equals end.
-		this.startPosition = this.endPosition + normalized * 2f;
+		this.startPosition = this.endPosition + direction * 2f;
 		this.endScale = base.transform.localScale * 1.2f;
 		this.startScale = base.transform.localScale * 0.2f;
 	}
@@ -34,8 +34,8 @@ public class Confetti : MonoBehaviour
 		{
 			// Clamping the frame time to 0.05 s stops a hitch from skipping the motion. The whole
 			// move lasts about 0.5 s.
-			float num = Mathf.Min(Time.deltaTime, 0.05f);
-			this.alpha = Mathf.Min(this.alpha + num * 2f, 1f);
+			float frameTime = Mathf.Min(Time.deltaTime, 0.05f);
+			this.alpha = Mathf.Min(this.alpha + frameTime * 2f, 1f);
 			Vector3 position = Vector3.Lerp(this.startPosition, this.endPosition, this.alpha);
 			position.z = this.endPosition.z;
 			base.transform.position = position;

@@ -5,18 +5,18 @@ using UnityEngine.UI;
 /// </summary>
 public class CopyButtonIteractionable : MonoBehaviour
 {
-	private Button s;
+	private Button button;
 	public Button target;
 	private void Start()
 	{
-		this.s = base.GetComponent<Button>();
+		this.button = base.GetComponent<Button>();
 	}
 	private void Update()
 	{
 		// Only writes when the value differs.
-		if (this.s.interactable != this.target.interactable)
+		if (this.button.interactable != this.target.interactable)
 		{
-			this.s.interactable = this.target.interactable;
+			this.button.interactable = this.target.interactable;
 		}
 	}
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class FishEyes : MonoBehaviour
 {
-	private List<FishEyeObject> gameObjects = new List<FishEyeObject>();
+	private List<FishEyeObject> slots = new List<FishEyeObject>();
 	private List<Sprite> sprites;
 	private int Amount;
 	private int SpriteAmount;
@@ -49,21 +49,21 @@ public class FishEyes : MonoBehaviour
 			fishEyeObject.go.transform.SetParent(base.transform);
 			fishEyeObject.go.transform.localPosition = Vector3.zero;
 			fishEyeObject.icon = fishEyeObject.go.transform.FindChild("Icon").GetComponent<Image>();
-			this.gameObjects.Add(fishEyeObject);
+			this.slots.Add(fishEyeObject);
 		}
 		this.sprites = _sprites;
 		for (int j = 0; j < this.Amount; j++)
 		{
 			// Slot 5 shows sprite 0, and earlier slots count backward. With 3 sprites, slot 0 gets
 			// Wrap(-5) = 1.
-			this.gameObjects[j].index = this.Wrap(j - this.Amount / 2) % this.SpriteAmount;
-			this.gameObjects[j].icon.sprite = this.sprites[this.gameObjects[j].index];
+			this.slots[j].index = this.Wrap(j - this.Amount / 2) % this.SpriteAmount;
+			this.slots[j].icon.sprite = this.sprites[this.slots[j].index];
 		}
 		// Lays the slots out while they are still inactive, so they never show at the origin.
 		this.Update();
 		for (int k = 0; k < this.Amount; k++)
 		{
-			this.gameObjects[k].go.SetActive(true);
+			this.slots[k].go.SetActive(true);
 		}
 	}
 	private int Wrap(int n)
@@ -84,7 +84,7 @@ public class FishEyes : MonoBehaviour
 		{
 			return;
 		}
-		if (this.gameObjects.Count == 0)
+		if (this.slots.Count == 0)
 		{
 			return;
 		}
@@ -99,17 +99,17 @@ public class FishEyes : MonoBehaviour
 			this.lastIndex = this.GetCenterIndex();
 		}
 		this.UpdateDrag();
-		for (int i = 0; i < this.gameObjects.Count; i++)
+		for (int i = 0; i < this.slots.Count; i++)
 		{
-			FishEyeObject fishEyeObject = this.gameObjects[i];
+			FishEyeObject fishEyeObject = this.slots[i];
 			// Slots are 2.7 units apart. Scale is max(0.3, cos(x × 0.4)): centre 1.0, next ≈ 0.47,
 			// after that the 0.3 floor.
-			float num = ((float)(i - this.Amount / 2) + this.offset) * this.spread;
-			float num2 = Mathf.Max(0.3f, Mathf.Cos(num * 0.4f) * 1f);
-			float y = num2 - 1.1f;
+			float x = ((i - this.Amount / 2) + this.offset) * this.spread;
+			float scale = Mathf.Max(0.3f, Mathf.Cos(x * 0.4f) * 1f);
+			float y = scale - 1.1f;
 			y = 0f;
-			fishEyeObject.go.transform.localPosition = new Vector3(num, y, 0f);
-			fishEyeObject.go.transform.localScale = new Vector3(num2, num2, 1f);
+			fishEyeObject.go.transform.localPosition = new Vector3(x, y, 0f);
+			fishEyeObject.go.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 	public void UpdateDrag()
@@ -124,30 +124,30 @@ public class FishEyes : MonoBehaviour
 		{
 			if (this.posCur < this.posTar)
 			{
-				float num = Time.deltaTime * this.dragAmount;
-				this.offset += num;
-				this.posCur += num;
+				float step = Time.deltaTime * this.dragAmount;
+				this.offset += step;
+				this.posCur += step;
 				this.posCur = Mathf.Min(this.posCur, this.posTar);
 			}
 			else if (this.posCur > this.posTar)
 			{
-				float num2 = Time.deltaTime * this.dragAmount;
-				this.offset -= num2;
-				this.posCur -= num2;
+				float step = Time.deltaTime * this.dragAmount;
+				this.offset -= step;
+				this.posCur -= step;
 				this.posCur = Mathf.Max(this.posCur, this.posTar);
 			}
 			else
 			{
-				float num3 = 0f;
+				float snapTarget = 0f;
 				if (this.offset < -0.5f)
 				{
-					num3 = -1f;
+					snapTarget = -1f;
 				}
 				if (this.offset > 0.5f)
 				{
-					num3 = 1f;
+					snapTarget = 1f;
 				}
-				this.offset = Mathf.Lerp(this.offset, num3, Time.deltaTime * 5f);
+				this.offset = Mathf.Lerp(this.offset, snapTarget, Time.deltaTime * 5f);
 			}
 		}
 		// The left-most slot moves to the right end with the sprite after the last one, which
@@ -155,57 +155,57 @@ public class FishEyes : MonoBehaviour
 		while (this.offset < -1f)
 		{
 			this.offset += 1f;
-			FishEyeObject item = this.gameObjects[0];
-			this.gameObjects.RemoveAt(0);
-			item.index = this.GetNext();
-			item.icon.sprite = this.sprites[item.index];
-			this.gameObjects.Add(item);
+			FishEyeObject leftSlot = this.slots[0];
+			this.slots.RemoveAt(0);
+			leftSlot.index = this.GetNext();
+			leftSlot.icon.sprite = this.sprites[leftSlot.index];
+			this.slots.Add(leftSlot);
 		}
 		// The right-most slot moves to the front with the sprite before the first one.
 		while (this.offset > 1f)
 		{
 			this.offset -= 1f;
-			FishEyeObject item2 = this.gameObjects[this.gameObjects.Count - 1];
-			this.gameObjects.RemoveAt(this.gameObjects.Count - 1);
-			item2.index = this.GetPrev();
-			item2.icon.sprite = this.sprites[item2.index];
-			this.gameObjects.Insert(0, item2);
+			FishEyeObject rightSlot = this.slots[this.slots.Count - 1];
+			this.slots.RemoveAt(this.slots.Count - 1);
+			rightSlot.index = this.GetPrev();
+			rightSlot.icon.sprite = this.sprites[rightSlot.index];
+			this.slots.Insert(0, rightSlot);
 		}
 	}
 	private int GetNext()
 	{
-		if (this.gameObjects.Count == 0)
+		if (this.slots.Count == 0)
 		{
 			return 0;
 		}
-		return this.Wrap(this.gameObjects[this.gameObjects.Count - 1].index + 1);
+		return this.Wrap(this.slots[this.slots.Count - 1].index + 1);
 	}
 	private int GetPrev()
 	{
-		if (this.gameObjects.Count == 0)
+		if (this.slots.Count == 0)
 		{
 			return 0;
 		}
-		return this.Wrap(this.gameObjects[0].index - 1);
+		return this.Wrap(this.slots[0].index - 1);
 	}
 	/// <summary>
 	/// Sprite index of the slot nearest world x = 0, or 0 when there are no slots.
 	/// </summary>
 	public int GetCenterIndex()
 	{
-		if (this.gameObjects.Count == 0)
+		if (this.slots.Count == 0)
 		{
 			return 0;
 		}
-		float num = 1000f;
+		float closestDistance = 1000f;
 		int index = 0;
 		for (int i = 0; i < this.Amount; i++)
 		{
-			float num2 = Mathf.Abs(this.gameObjects[i].go.transform.position.x);
-			if (num2 < num)
+			float distance = Mathf.Abs(this.slots[i].go.transform.position.x);
+			if (distance < closestDistance)
 			{
-				num = num2;
-				index = this.gameObjects[i].index;
+				closestDistance = distance;
+				index = this.slots[i].index;
 			}
 		}
 		return index;
@@ -221,11 +221,11 @@ public class FishEyes : MonoBehaviour
 	{
 		PointerEventData pointerEventData = eventData as PointerEventData;
 		Vector3 position = pointerEventData.position;
-		Vector3 vector = position - this.previous;
+		Vector3 delta = position - this.previous;
 		// Converts pointer pixels into slots: a swipe of one full width moves 5 / 2.7 × 2.1 ≈ 3.9
 		// slots.
-		float num = vector.x / this.width * 5f / this.spread;
-		this.offset += num * 2.1f;
+		float slotDelta = delta.x / this.width * 5f / this.spread;
+		this.offset += slotDelta * 2.1f;
 		this.previous = position;
 		// Resetting posTar cancels any step queued by a tap.
 		this.posCur = (this.posTar = this.offset);

@@ -18,9 +18,9 @@ public class GameObjectSpawner
 	}
 	public static GameObject Spawn(string str, Vector3 position)
 	{
-		GameObject gameObject = GameObjectSpawner.Spawn(str);
+		GameObject spawned = GameObjectSpawner.Spawn(str);
 		// The position is set after instantiation, in world space.
-		gameObject.transform.position = position;
-		return gameObject;
+		spawned.transform.position = position;
+		return spawned;
 	}
 }

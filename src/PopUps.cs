@@ -52,11 +52,11 @@ public class PopUps : MonoBehaviour
     {
         if(Instance == null)
             return false;
-        bool b = false;
-        b = b || Instance.PanelTipCrane.activeSelf;
-        b = b || Instance.PanelTipHammer.activeSelf;
-        b = b || Instance.PanelTipShuffle.activeSelf;
-        return b;
+        bool tipShowing = false;
+        tipShowing = tipShowing || Instance.PanelTipCrane.activeSelf;
+        tipShowing = tipShowing || Instance.PanelTipHammer.activeSelf;
+        tipShowing = tipShowing || Instance.PanelTipShuffle.activeSelf;
+        return tipShowing;
     }
     /// <summary>
     /// Shows at most one tip per call, checked in the order crane, star, shuffle. A type that is
