@@ -385,18 +385,18 @@ public class Board : MonoBehaviour
 	/// </summary>
 	public int GetCertainSlotCount(TILE_TYPE type)
 	{
-		int emptySlots = 0;
+		int matchingSlots = 0;
 		for(int x = 0; x < Cols; x++)
 		{
 			for(int y = 0; y < Rows; y++)
 			{
 				if(boardInfo.boardSlots[x, y].TileType == type)
 				{
-					emptySlots++;
+					matchingSlots++;
 				}
 			}
 		}
-		return emptySlots;
+		return matchingSlots;
 	}
 
 	/// <summary>

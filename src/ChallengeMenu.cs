@@ -95,14 +95,14 @@ public class ChallengeMenu : MonoBehaviour
                 min = (60 - now.Minute - 1);
                 sec = (60 - now.Second - 1);
 
-                string digit = string.Empty + hour.ToString("D2") + ":" + min.ToString("D2") + ":" + sec.ToString("D2");
-                textEndTimer.text = "Challenge ends in " + digit;
+                string timeLeft = string.Empty + hour.ToString("D2") + ":" + min.ToString("D2") + ":" + sec.ToString("D2");
+                textEndTimer.text = "Challenge ends in " + timeLeft;
             }
 
             if (ModeGameObject_Score.activeSelf)
             {
                 // Clamped so the status text and the bar never go past the goal.
-                int testScore = Mathf.Min(GameStat.Scores, GoalScore);
+                int shownScore = Mathf.Min(GameStat.Scores, GoalScore);
                 TryRewardMoney(GameStat.Scores);
 
                 System.DateTime day = System.DateTime.Now;
@@ -111,44 +111,44 @@ public class ChallengeMenu : MonoBehaviour
                 // A nonzero value under this per-day key shows the goal as completed, whatever the
                 // current stats are.
                 if (PlayerPrefs.GetInt(key, 0) != 0)
-                    testScore = GoalScore;
+                    shownScore = GoalScore;
 
                 // update ui for score
                 textGoal_Score.text = string.Empty + GoalScore;
-                if (testScore < GoalScore)
+                if (shownScore < GoalScore)
                 {
-                    textStatus_Score.text = string.Empty + testScore + ("/") + GoalScore;
+                    textStatus_Score.text = string.Empty + shownScore + ("/") + GoalScore;
                 }
                 else
                 {
                     textStatus_Score.text = ("Completed!");
                 }
                 // The bar's x scale is the progress fraction. For example, 4500 / 9000 gives 0.5.
-                progressPivot_Score.transform.localScale = new Vector3((float)(testScore) / (float)(GoalScore), 1, 1);
+                progressPivot_Score.transform.localScale = new Vector3((float)shownScore / GoalScore, 1, 1);
             }
 
             if (ModeGameObject_Create.activeSelf)
             {
-                int testDigMatch = Mathf.Min(GameStat.NumberOfMatches, GoalScore);
+                int shownMatches = Mathf.Min(GameStat.NumberOfMatches, GoalScore);
                 TryRewardMoney(GameStat.NumberOfMatches);
 
                 System.DateTime day = System.DateTime.Now;
                 string key = day.DayOfYear + "__" + day.Year;
 
                 if (PlayerPrefs.GetInt(key, 0) != 0)
-                    testDigMatch = GoalScore;
+                    shownMatches = GoalScore;
 
                 // update ui for match
                 textGoal_Create.text = string.Empty + GoalScore;
-                if (testDigMatch < GoalScore)
+                if (shownMatches < GoalScore)
                 {
-                    textStatus_Create.text = string.Empty + testDigMatch + ("/") + GoalScore;
+                    textStatus_Create.text = string.Empty + shownMatches + ("/") + GoalScore;
                 }
                 else
                 {
                     textStatus_Create.text = ("Completed!");
                 }
-                progressPivot_Create.transform.localScale = new Vector3((float)(testDigMatch) / (float)(GoalScore), 1, 1);
+                progressPivot_Create.transform.localScale = new Vector3((float)shownMatches / GoalScore, 1, 1);
             }
 
             textReward.text = string.Empty + rewardAmt;
@@ -177,9 +177,9 @@ public class ChallengeMenu : MonoBehaviour
     /// Pays at most once per calendar day through the "Notification_" key. While input is disabled
     /// the key is not written, so a later call pays instead.
     /// </summary>
-    private void TryRewardMoney(int test)
+    private void TryRewardMoney(int progress)
     {
-        if (test < GoalScore)
+        if (progress < GoalScore)
             return;
 
         // Written on every call that meets the goal, not only the one that pays.

@@ -7,11 +7,11 @@ public class CityName : MonoBehaviour
 	/// <summary>
 	/// Shows the saved name, or "Puzzleville" when nothing is saved.
 	/// </summary>
-	private string name = "City";
+	private string savedName = "City";
 	private void Awake()
 	{
-		this.name = CityName.GetName();
-		this.SetName(this.name);
+		this.savedName = CityName.GetName();
+		this.SetName(this.savedName);
 	}
 	public static string GetName()
 	{
@@ -34,12 +34,12 @@ public class CityName : MonoBehaviour
 				{
 					if (this.tsk.text.Length > 0)
 					{
-						this.name = this.tsk.text;
+						this.savedName = this.tsk.text;
 						this.SaveName(this.tsk.text);
-						this.SetName(this.name);
+						this.SetName(this.savedName);
 					}
 				}
-				this.SetName(this.name);
+				this.SetName(this.savedName);
 				this.tsk = null;
 			}
 			else if (this.tsk.text.Length > 0)
