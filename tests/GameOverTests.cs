@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 6: the end of a game and the video offer; job 7: coins on the board.</summary>
+	/// <summary>The end of a game and the video offer; coins on the board.</summary>
 	public class GameOverTests
 	{
 		/// <summary>A Normal game one tap from a full board: (4,4) is the last empty slot.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 8, 9, 12, 13, 17 and 18: challenge, coin shop, landmark, popups, notifications, city name.</summary>
+	/// <summary>Challenge, coin shop, landmark, popups, notifications, city name.</summary>
 	public class MenuTests
 	{
 		[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 2, 3 and 4: a move, the cards and parking, and undo.</summary>
+	/// <summary>A move, the cards and parking, and undo.</summary>
 	public class MoveTests
 	{
 		static void EmptyNormalGame()

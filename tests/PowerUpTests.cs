@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 5: the power-ups, the more-power-ups dialog and earning one.</summary>
+	/// <summary>The power-ups, the more-power-ups dialog and earning one.</summary>
 	public class PowerUpTests
 	{
 		static PowerUpSlot Slot(POWER_UP_TYPE type)

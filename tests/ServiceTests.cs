@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 14, 15, 16, 19, 20 and 21: sound, analytics, leaderboards, effects, ads, share and loader.</summary>
+	/// <summary>Sound, analytics, leaderboards, effects, ads, share and loader.</summary>
 	public class ServiceTests
 	{
 		[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 1: a game starts in each mode; job 10: level unlocks and the auto-tutorial.</summary>
+	/// <summary>A game starts in each mode; level unlocks and the auto-tutorial.</summary>
 	public class StartTests
 	{
 		static int Count(TILE_TYPE type)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Job 11: each lesson steps from its first step to completion with the inputs it asks for.</summary>
+	/// <summary>Each lesson steps from its first step to completion with the inputs it asks for.</summary>
 	public class TutorialTests
 	{
 		/// <summary>Does what the step asks for, as a player following the covers would.</summary>
